@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace FormsFramework.Windows.Forms
+{
+    public class AdvancedControl : Control
+    {
+    }
+}

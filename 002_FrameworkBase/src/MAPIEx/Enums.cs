@@ -1,0 +1,16 @@
+namespace MAPIEx
+{
+	public enum Sensitivity
+	{
+		SENSITIVITY_NONE = 0,
+		SENSITIVITY_PERSONAL = 1,
+		SENSITIVITY_PRIVATE	= 2,
+		SENSITIVITY_COMPANY_CONFIDENTIAL = 3,
+	}
+
+	public enum SortFields
+	{
+		SORT_RECEIVED_TIME,
+		SORT_SUBJECT
+	}
+}

@@ -1,0 +1,5 @@
+namespace FrameworkBase.Utils.Highlight
+{
+
+	public delegate void MatchEventHandler(object sender, MatchEventArgs e);
+}

@@ -1,0 +1,11 @@
+namespace FrameworkBase.Utils.Highlight
+{
+	public class XmlSpecialCharNode : NodeBase
+	{
+		#region Constructors
+
+		public XmlSpecialCharNode() { }
+
+		#endregion Constructors
+	}
+}

@@ -1,0 +1,8 @@
+namespace FrameworkBase.Utils.Security
+{
+	public enum Status
+	{
+		sSuccess,
+		sError
+	}
+}

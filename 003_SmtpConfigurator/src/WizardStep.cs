@@ -1,0 +1,13 @@
+using FormsFramework.Windows.Forms.Wizards;
+
+	namespace SmtpConfigurator
+	{
+		#region WizardStep
+
+		public enum WizardStep 
+		{
+			StepSmtp, 
+			StepConfiguration
+		}
+		#endregion
+	}
