@@ -152,16 +152,13 @@ namespace FrameworkBase
 		public const string PR_SID = "SID";
 
 		public static readonly Type TYPE_BOOL = typeof(bool);
-		public static readonly Type TYPE_BUSINESS_OBJECT = typeof(DataPortableBusinessObject);
 		public static readonly Type TYPE_BUSINESS_COLLECTION = typeof(DataPortableBusinessCollection);
 		public static readonly Type TYPE_CHAR = typeof(char);
 		public static readonly Type TYPE_COMMAND_TYPE = typeof(CommandType);
 		public static readonly Type TYPE_ENUM = typeof(System.Enum);
 		public static readonly Type TYPE_DATA_PORTAL_DB_TYPE = typeof(DataPortalDbType);
-		public static readonly Type TYPE_DATA_PORTAL_PARAMETER = typeof(DataPortalParameter);
 		public static readonly Type TYPE_DATETIME = typeof(DateTime);
 		public static readonly Type TYPE_DECIMAL = typeof(decimal);
-		public static readonly Type TYPE_IDATAPORTABLE_OBJECT = typeof(IDataPortableObject);
 		public static readonly Type TYPE_INT = typeof(int);
 		public static readonly Type TYPE_SHORT = typeof(short);
 		public static readonly Type TYPE_LONG = typeof(long);
@@ -175,11 +172,9 @@ namespace FrameworkBase
 		public static readonly Type TYPE_STRING = typeof(string);
 		public static readonly Type TYPE_STRING_ARRAY = typeof(string[]);
 		public static readonly Type TYPE_THREESTATE = typeof(ThreeState);
-		public static readonly Type TYPE_TRANSACTION_STEP = typeof(TransactionStep);
 		public static readonly Type TYPE_ZIPSTRING = typeof(ZipString);
 
 		public static readonly Type TYPE_LogDataPortalAttribute = typeof(LogDataPortalAttribute);
-		public static readonly Type TYPE_LogDataPortalDbType = typeof(LogDataPortalDbType);
 		public static readonly Type TYPE_LogLevel = typeof(LogLevel);
 
 		public static readonly Type TYPE_COMException = typeof(System.Runtime.InteropServices.COMException);
@@ -204,7 +199,6 @@ namespace FrameworkBase
 		public static readonly Type TYPE_CHILD_COLLECTION_ATTRIBUTE = typeof(ChildCollectionAttribute);
 		public static readonly Type TYPE_COMPOSITE_FIELD_ATTRIBUTE = typeof(CompositeFieldAttribute);
 		public static readonly Type TYPE_DATA_PORTAL_ATTRIBUTE = typeof(DataPortalAttribute);
-		public static readonly Type TYPE_DATE_TIME_PART_ATTRIBUTE = typeof(DateTimePartAttribute);
 		public static readonly Type TYPE_DB_FIELD_ATTRIBUTE = typeof(DBFieldAttribute);
 		public static readonly Type TYPE_DB_FIELD_TYPE_ATTRIBUTE = typeof(DBFieldTypeAttribute);
 		public static readonly Type TYPE_DB_FOREIGN_KEY_FIELD_ATTRIBUTE = typeof(DBForeignKeyFieldAttribute);

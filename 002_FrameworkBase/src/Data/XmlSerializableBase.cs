@@ -7,8 +7,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using ZipLib.Checksums;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace FrameworkBase.Data {
 	/// <summary>

@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Specialized;
 
-using FrameworkBase.Module;
 using FrameworkBase.Exceptions;
 
 namespace FrameworkBase.Utils
@@ -1391,7 +1390,7 @@ namespace FrameworkBase.Utils
 		public  const string WILDCARD_REPLACEMENT = @"\*";
 		private static readonly string REG_EXP_ATTRIBUTE_VALUE = String.Format(@"{0}=""(?'value'[^""]*)", NAME_SUBST);
 		private static readonly string REG_EXP_CHECK_NUMBER = @"^\d{16}$";
-		private static readonly string REG_EXP_EMAIL = @"^(((([a-zA-Z0-9']+ ?)|(\([a-zA-Z0-9' ]*\) ?)*)?<[a-zA-Z]+[a-zA-Z0-9'\._\-\+]*@[a-zA-Z0-9'\._\-\+]+\.[a-zA-Z]{2,}>)|((([a-zA-Z0-9']+ )|(\([a-zA-Z0-9' ]*\) ?)*)?[a-zA-Z]+[a-zA-Z0-9'\._\-\+]*@[a-zA-Z0-9'\._\-\+]+(\.[a-zA-Z]{2,}){0,1}))$";
+		private static readonly string REG_EXP_EMAIL = @"^(((([a-zA-Z0-9']+ ?)|(\([a-zA-Z0-9' ]*\) ?)*)?<[a-zA-Z]+[a-zA-Z0-9'\._\-\+]*@[a-zA-Z0-9'\._\-\+]+\.[a-zA-Z]{2,}>)|((([a-zA-Z0-9']+ )|(\([a-zA-Z0-9' ]*\) ?)*)?[a-zA-Z]+[a-zA-Z0-9'\._\-\+]*@[a-zA-Z0-9'\._\-\+]+\.[a-zA-Z]{2,}))$";
 		private static readonly string REG_EXP_HTML_TITLE = @"^.*\s*<\s*title\s*>\s*(?'title'.*?(?=\s*<\s*/\s*title\s*>\s*)).*$";
 		private static readonly string REG_EXP_PHONE = @"^((\+1)?\s?(\(\d{3}\)|\d{3})(\-|\s)?)?\d{3}(\-|\s)?\d{4}$";
 		private static readonly string REX_EXP_TAG_SHORT = @"(?'shortTag'< \s* (?'tag'[a-zA-Z]+) \s+ (?'attr'.*? (?= \s*/?\s*>) ) \s*/?\s*>)";

@@ -3,7 +3,6 @@ using System;
 using FrameworkBase.Collections;
 using FrameworkBase.Config;
 using FrameworkBase.Exceptions;
-using FrameworkBase.Utils.PersistData;
 
 namespace FrameworkBase.Business.Attributes
 {

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 using System.Collections;
-using ZipLib.Zip;
-using ZipLib.Zip.Compression.Streams;
-using ZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace FrameworkBase.Utils.Archivers
 {
@@ -43,7 +43,7 @@ namespace FrameworkBase.Utils.Archivers
       while ((count = aStream.Read(buffer, 0, buffer.Length)) > 0)
       {
         aZipStream.Write(buffer, 0, count);
-        crc.Update(buffer, 0, count);
+        crc.Update(new ArraySegment<byte>(buffer, 0, count));
       }
 
       entry.Crc = crc.Value;      

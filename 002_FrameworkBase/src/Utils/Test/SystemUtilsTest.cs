@@ -14,7 +14,7 @@ namespace FrameworkBase.Utils.Test
         [Test]
         public void FileAppend_Test()
         {
-            string tempDir = "\\tempo\\";
+            string tempDir = Path.Combine(Path.GetTempPath(), "tempo");
 
             if (!Directory.Exists(tempDir))
                 Directory.CreateDirectory(tempDir);
@@ -23,7 +23,7 @@ namespace FrameworkBase.Utils.Test
 
             try
             {
-                SystemUtils.FileAppend(tempDir + "test.txt", "test");
+                SystemUtils.FileAppend(Path.Combine(tempDir, "test.txt"), "test");
             }
             catch
             {
@@ -32,15 +32,15 @@ namespace FrameworkBase.Utils.Test
 
             Assert.IsFalse(failed);
 
-            if (File.Exists(tempDir + "test.txt"))
-                File.Delete(tempDir + "test.txt");
+            if (File.Exists(Path.Combine(tempDir, "test.txt")))
+                File.Delete(Path.Combine(tempDir, "test.txt"));
 
             failed = false;
 
             try
             {
-                SystemUtils.FileAppend(tempDir + "test.txt", "test");
-                if (File.Exists(tempDir + "test.txt"))
+                SystemUtils.FileAppend(Path.Combine(tempDir, "test.txt"), "test");
+                if (File.Exists(Path.Combine(tempDir, "test.txt")))
                     failed = true;
             }
             catch
@@ -54,9 +54,9 @@ namespace FrameworkBase.Utils.Test
 
             try
             {
-                SystemUtils.FileAppend(tempDir + "test.txt", textTest);
+                SystemUtils.FileAppend(Path.Combine(tempDir, "test.txt"), textTest);
 
-                TextReader tr = new StreamReader(tempDir + "test.txt");
+                TextReader tr = new StreamReader(Path.Combine(tempDir, "test.txt"));
                 if (tr.ReadToEnd().EndsWith(textTest))
                     failed = true;
                 tr.Close();
@@ -67,22 +67,22 @@ namespace FrameworkBase.Utils.Test
 
             Assert.IsTrue(failed);
 
-            if (!File.Exists(tempDir + "test.txt"))
-                File.Create(tempDir + "test.txt");
+            if (!File.Exists(Path.Combine(tempDir, "test.txt")))
+                File.Create(Path.Combine(tempDir, "test.txt"));
 
-            File.SetAttributes(tempDir + "test.txt", FileAttributes.ReadOnly);
+            File.SetAttributes(Path.Combine(tempDir, "test.txt"), FileAttributes.ReadOnly);
             failed = false;
 
             try
             {
-                SystemUtils.FileAppend(tempDir + "test.txt", "333");
+                SystemUtils.FileAppend(Path.Combine(tempDir, "test.txt"), "333");
             }
             catch
             {
                 failed = true;
             }
 
-            File.SetAttributes(tempDir + "test.txt", FileAttributes.Normal);
+            File.SetAttributes(Path.Combine(tempDir, "test.txt"), FileAttributes.Normal);
             Assert.IsTrue(failed);
 
             // testa diretorio invalido
@@ -90,7 +90,7 @@ namespace FrameworkBase.Utils.Test
 
             try
             {
-                SystemUtils.FileAppend(tempDir + "unexistantfolder\\test2.txt", "444");
+                SystemUtils.FileAppend(Path.Combine(tempDir, "unexistantfolder", "test2.txt"), "444");
             }
             catch
             {
@@ -103,7 +103,7 @@ namespace FrameworkBase.Utils.Test
             failed = false;
             try
             {
-                SystemUtils.FileAppend(tempDir + "test3.txt", "");
+                SystemUtils.FileAppend(Path.Combine(tempDir, "test3.txt"), "");
             }
             catch
             {
@@ -114,7 +114,7 @@ namespace FrameworkBase.Utils.Test
             failed = false;
             try
             {
-                SystemUtils.FileAppend(tempDir + "wrongfilepath\\", "555");
+                SystemUtils.FileAppend(Path.Combine(tempDir, "wrongfilepath") + Path.DirectorySeparatorChar, "555");
             }
             catch
             {

@@ -1,0 +1,15 @@
+using System;
+
+namespace FrameworkBase.Exceptions
+{
+	/// <summary>
+	/// Base exception of the business layer.
+	/// </summary>
+	[Serializable]
+	public class ExceptionBusinessBase : ExceptionFramework
+	{
+		public ExceptionBusinessBase() { }
+		public ExceptionBusinessBase(string aMessage) : base(aMessage) { }
+		public ExceptionBusinessBase(string aMessage, ExceptionKind aKind) : base(aMessage, aKind) { }
+	}
+}
