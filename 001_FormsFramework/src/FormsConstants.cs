@@ -413,7 +413,12 @@ namespace FormsFramework
    /// <summary>
    /// WindowsXP.
    /// </summary>
-   WindowsXP = 132
+   WindowsXP = 132,
+
+   /// <summary>
+   /// Envy8.
+   /// </summary>
+   Envy8 = 160
   }
 
   /// <summary>

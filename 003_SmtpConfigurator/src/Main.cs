@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using FormsFramework;
-using FormsFramework.Controllers;
-using FormsFramework.Language;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Wizards;
 using FrameworkBase.Business.Attributes;
@@ -20,8 +18,8 @@ namespace SmtpConfigurator
 			AdvancedDefaultLookAndFeel.SkinStyle = SkinStyle.Envy8;
 
 			WizardForm frm = new WizardForm (null, string.Empty, null, typeof (WizardState));
-			frm.PageAdd (new StepSmtp (), PageType.Welcome);
-			frm.PageAdd (new StepConfiguration(), PageType.Completition); 
+			frm.PageAdd (new StepSmtp (), PageType.ptStart);
+			frm.PageAdd (new StepConfiguration(), PageType.ptFinish); 
 			Application.Run (frm);
 		}	
 	}

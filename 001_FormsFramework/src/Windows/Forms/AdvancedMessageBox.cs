@@ -99,7 +99,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlEverything
 			// 
-			this._pnlEverything.BorderStyle					= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlEverything.BorderStyle					= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlEverything.Controls.Add(this._pnlAll);
 			this._pnlEverything.Controls.Add(this._pnlMoreInfo);
 			this._pnlEverything.Location					= new Point(0, 0);
@@ -110,7 +110,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlAll
 			// 
-			this._pnlAll.BorderStyle						= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlAll.BorderStyle						= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlAll.Controls.Add(this._pnlContent);
 			this._pnlAll.Controls.Add(this._pnlIcon);
 			this._pnlAll.Controls.Add(this._pnlButtons);
@@ -122,7 +122,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlContent
 			// 
-			this._pnlContent.BorderStyle					= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlContent.BorderStyle					= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlContent.Dock							= DockStyle.Fill;
 			this._pnlContent.Location						= new Point(52, 0);
 			this._pnlContent.Name							= "_pnlContent";
@@ -131,7 +131,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlIcon
 			// 
-			this._pnlIcon.BorderStyle						= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlIcon.BorderStyle						= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlIcon.Controls.Add(this._icon);
 			this._pnlIcon.Dock								= DockStyle.Left;
 			this._pnlIcon.Location							= new Point(0, 0);
@@ -149,7 +149,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlButtons
 			// 
-			this._pnlButtons.BorderStyle					= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlButtons.BorderStyle					= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlButtons.Dock							= DockStyle.Bottom;
 			this._pnlButtons.Location						= new Point(0, 125);
 			this._pnlButtons.Name							= "_pnlButtons";
@@ -158,7 +158,7 @@ namespace FormsFramework.Windows.Forms
 			// 
 			// _pnlMoreInfo
 			// 
-			this._pnlMoreInfo.BorderStyle					= FormsFramework.Windows.Forms.AdvancedBorderStyle.NoBorder;
+			this._pnlMoreInfo.BorderStyle					= FormsFramework.AdvancedBorderStyle.NoBorder;
 			this._pnlMoreInfo.Location						= new Point(0, 125);
 			this._pnlMoreInfo.Name							= "_pnlMoreInfo";
 			this._pnlMoreInfo.Size							= new Size(200, 100);

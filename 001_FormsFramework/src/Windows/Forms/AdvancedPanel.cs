@@ -17,7 +17,7 @@ namespace FormsFramework.Windows.Forms
 
 		public AdvancedPanel()
 		{
-			base.BorderStyle = AdvancedBorderStyle.NoBorder;
+			base.BorderStyle = (DevExpress.XtraEditors.Controls.BorderStyles)AdvancedBorderStyle.NoBorder;
 		  _VisibleInternal = base.Visible;
 		}
 
@@ -52,8 +52,8 @@ namespace FormsFramework.Windows.Forms
 		[DefaultValue(AdvancedBorderStyle.NoBorder)]
 		public new AdvancedBorderStyle BorderStyle
 		{
-			get { return base.BorderStyle;}
-			set{base.BorderStyle = value;}
+			get { return (AdvancedBorderStyle)base.BorderStyle;}
+			set{base.BorderStyle = (DevExpress.XtraEditors.Controls.BorderStyles)value;}
 		}
 	}
 }

@@ -1,12 +1,10 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.Utils;
-using DevExpress.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils.Drawing;
-using DevExpress.XtraEditors.Drawing;
 
 namespace FormsFramework.Windows.Forms
 {

@@ -160,8 +160,8 @@ namespace FormsFramework.Windows.Forms
         // ReSharper disable InconsistentNaming
 		public TabHeaderShow ShowTabHeader
 		{
-			get{return base.ShowTabHeader;}
-			set{base.ShowTabHeader = value;}
+			get{return (TabHeaderShow)base.ShowTabHeader;}
+			set{base.ShowTabHeader = (DefaultBoolean)value;}
 		}
         // ReSharper restore InconsistentNaming
 		#endregion

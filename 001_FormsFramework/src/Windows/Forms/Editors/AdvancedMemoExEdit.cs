@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using DevExpress.Utils.Serializing;
-using DevExpress.XtraEditors.Design;
 using System.ComponentModel.Design;
 using FormsFramework.Windows.Forms.RepositoryItems;
 using DevExpress.XtraEditors.Registrator;

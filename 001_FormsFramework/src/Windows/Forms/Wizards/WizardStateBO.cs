@@ -28,6 +28,16 @@ namespace FormsFramework.Windows.Forms.Wizards {
 
 		#region Methods
 
+		/// <summary>
+		///		Checks the state and adds an error for each page whose input is not valid.
+		/// </summary>
+		public abstract void Validate();
+
+		/// <summary>
+		///		Stores the state where the program keeps it (the wizard's Finish).
+		/// </summary>
+		public abstract void Save();
+
 		#region Error methods
 
 		protected void ErrorAdd(string aKey, string aResourceID) {

@@ -1,0 +1,9 @@
+namespace FormsFramework
+{
+	/// <summary>
+	/// Definitions of FormsFramework; typeof(FormsFrameworkDefs).Assembly is this assembly.
+	/// </summary>
+	public static class FormsFrameworkDefs
+	{
+	}
+}

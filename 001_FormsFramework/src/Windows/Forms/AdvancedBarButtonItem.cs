@@ -1,0 +1,58 @@
+using System.Reflection;
+using DevExpress.XtraBars;
+using FormsFramework.Common;
+using FrameworkBase.Utils;
+
+namespace FormsFramework.Windows.Forms
+{
+	/// <summary>
+	/// A menu or bar button with a text from the resources; created by BarManagerHolder.AdvancedBarButtonItemCreate.
+	/// </summary>
+	public class AdvancedBarButtonItem : BarButtonItem, IMultiLanguage
+	{
+		#region Fields
+
+		private readonly Assembly _ResourceAssembly;
+		private string _ResourceID;
+
+		#endregion
+
+		#region Constructor
+
+		internal AdvancedBarButtonItem(Assembly aResourceAssembly)
+		{
+			_ResourceAssembly = aResourceAssembly;
+		}
+
+		#endregion
+
+		#region Properties
+
+		public string ResourceID
+		{
+			get { return _ResourceID; }
+			set
+			{
+				_ResourceID = value;
+				LanguageUpdate();
+			}
+		}
+
+		public Assembly ResourceAssembly
+		{
+			get { return _ResourceAssembly; }
+		}
+
+		#endregion
+
+		#region Methods
+
+		public void LanguageUpdate()
+		{
+			if (_ResourceID != null)
+				Text = ResourceUtils.StringGet(_ResourceID, _ResourceAssembly);
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,54 @@
+using FormsFramework.Windows.Forms.Editors;
+using FormsFramework.Windows.Forms.Wizards;
+
+namespace SmtpConfigurator
+{
+	/// <summary>
+	/// Finish page of the wizard: whether the log is sent with the notifications.
+	/// </summary>
+	public class StepConfiguration : WizardPage
+	{
+		#region Fields
+
+		private readonly AdvancedCheckEdit chkSendLog = new AdvancedCheckEdit();
+
+		#endregion
+
+		#region Constructor
+
+		public StepConfiguration()
+		{
+			chkSendLog.Name = "chkSendLog";
+			chkSendLog.ResourceID = "OptionSendLog_Text";
+			chkSendLog.SetBounds(12, 12, 400, chkSendLog.Height);
+			Controls.Add(chkSendLog);
+		}
+		#endregion
+
+		#region Properties
+
+		public override string Title
+		{
+			get { return Strings.StepConfiguration_Title; }
+		}
+
+		public override string Description
+		{
+			get { return Strings.StepConfiguration_Description; }
+		}
+		#endregion
+
+		#region Methods
+
+		public override void StateLoad()
+		{
+			chkSendLog.Checked = ((WizardState)State).SendLog;
+		}
+
+		public override void StateStore()
+		{
+			((WizardState)State).SendLog = chkSendLog.Checked;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,212 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using System.Net.Mail;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using FormsFramework.Windows.Forms;
+using FormsFramework.Windows.Forms.Editors;
+using FormsFramework.Windows.Forms.Wizards;
+using FrameworkBase.Mail;
+using FrameworkBase.Utils;
+
+namespace SmtpConfigurator
+{
+	/// <summary>
+	/// Wizard page of the SMTP settings: server, port, credentials, sender, recipients, support team, and a test e-mail.
+	/// </summary>
+	public class StepSmtp : WizardPage
+	{
+		#region Constants
+
+		private const string TEST_SUBJECT = "SMTP Configurator: test e-mail";
+		private const string TEST_BODY = "This e-mail was sent by the SMTP Configurator to test the SMTP settings.";
+
+		#endregion
+
+		#region Fields
+
+		private readonly AdvancedTextEdit txtServer = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit txtPort = new AdvancedTextEdit();
+		private readonly AdvancedCheckEdit chkAuthentication = new AdvancedCheckEdit();
+		private readonly AdvancedTextEdit txtLogin = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit txtPassword = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit txtFrom = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit txtTo = new AdvancedTextEdit();
+		private readonly AdvancedButton btnAdd = new AdvancedButton();
+		private readonly ListBoxControl lstTo = new ListBoxControl();
+		private readonly AdvancedButton btnRemove = new AdvancedButton();
+		private readonly AdvancedCheckEdit chkIncludeSupport = new AdvancedCheckEdit();
+		private readonly AdvancedButton btnTestConnection = new AdvancedButton();
+		private bool _Loading;
+
+		#endregion
+
+		#region Constructor
+
+		public StepSmtp()
+		{
+			ControlAdd("StepSmtp_lblServer", "txtServer", txtServer, 12, 130, 240);
+			ControlAdd("StepSmtp_lblPort", "txtPort", txtPort, 40, 130, 60);
+			ControlAdd(null, "chkAuthentication", chkAuthentication, 68, 12, 300);
+			ControlAdd("StepSmtp_lblLogin", "txtLogin", txtLogin, 94, 150, 200);
+			ControlAdd("StepSmtp_lblPassword", "txtPassword", txtPassword, 122, 150, 200);
+			ControlAdd("StepSmtp_lblFrom", "txtFrom", txtFrom, 156, 130, 240);
+			ControlAdd("StepSmtp_lblRootUser", null, null, 188, 0, 0);
+			ControlAdd("StepSmtp_lblTo", "txtTo", txtTo, 212, 130, 240);
+			ControlAdd(null, "btnAdd", btnAdd, 210, 380, 90);
+			ControlAdd(null, "lstTo", lstTo, 240, 130, 240);
+			ControlAdd(null, "btnRemove", btnRemove, 240, 380, 90);
+			ControlAdd(null, "chkIncludeSupport", chkIncludeSupport, 318, 12, 360);
+			ControlAdd(null, "btnTestConnection", btnTestConnection, 346, 12, 150);
+			lstTo.Height = 70;
+			txtLogin.Left = txtPassword.Left = 130;
+			txtPassword.Properties.PasswordChar = '*';
+
+			chkAuthentication.ResourceID = "StepSmtp_chkAuthentication";
+			chkIncludeSupport.ResourceID = "StepSmtp_chkIncludeSupport";
+			btnAdd.ResourceID = "StepSmtp_btnAdd";
+			btnRemove.ResourceID = "StepSmtp_btnRemove";
+			btnTestConnection.ResourceID = "StepSmtp_btnTestConnection";
+
+			chkAuthentication.CheckedChanged += delegate { txtLogin.Enabled = txtPassword.Enabled = chkAuthentication.Checked; };
+			chkIncludeSupport.CheckedChanged += IncludeSupport_CheckedChanged;
+			btnAdd.Click += delegate { RecipientAdd(); };
+			btnRemove.Click += delegate { if (lstTo.SelectedIndex >= 0) lstTo.Items.RemoveAt(lstTo.SelectedIndex); };
+			btnTestConnection.Click += delegate { ConnectionTest(); };
+		}
+		#endregion
+
+		#region Properties
+
+		public override string Title
+		{
+			get { return Strings.StepSmtp_Title; }
+		}
+
+		public override string Description
+		{
+			get { return Strings.StepSmtp_Description; }
+		}
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Places a control, with a label of the given resource before it when aResourceID is set.
+		/// </summary>
+		private void ControlAdd(string aResourceID, string aName, Control aControl, int aTop, int aLeft, int aWidth)
+		{
+			if (aResourceID != null)
+			{
+				AdvancedLabel label = new AdvancedLabel();
+				label.ResourceID = aResourceID;
+				label.SetBounds(12, aTop + 3, 115, 18);
+				label.AutoSize = aControl == null;
+				Controls.Add(label);
+			}
+			if (aControl != null)
+			{
+				aControl.Name = aName;
+				aControl.SetBounds(aLeft, aTop, aWidth, aControl.Height);
+				Controls.Add(aControl);
+			}
+		}
+
+		private void IncludeSupport_CheckedChanged(object aSender, EventArgs aEventArgs)
+		{
+			if (!_Loading && chkIncludeSupport.Checked &&
+				AdvancedMessageBox.Show(this, Strings.mbox_IncludeSupportTeam, Title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				chkIncludeSupport.Checked = false;
+		}
+
+		private void RecipientAdd()
+		{
+			string recipient = txtTo.Text.Trim();
+			if (recipient.Length > 0 && !lstTo.Items.Contains(recipient))
+				lstTo.Items.Add(recipient);
+			txtTo.Text = string.Empty;
+		}
+
+		private static bool TimeoutCheck(Exception aException)
+		{
+			for (Exception e = aException; e != null; e = e.InnerException)
+				if (e is TimeoutException || (e is SocketException && ((SocketException)e).SocketErrorCode == SocketError.TimedOut) ||
+					(e is WebException && ((WebException)e).Status == WebExceptionStatus.Timeout) ||
+					e.Message.IndexOf("timed out", StringComparison.OrdinalIgnoreCase) >= 0)
+					return true;
+			return false;
+		}
+
+		/// <summary>
+		/// Sends a test e-mail with the entered settings in the background and tells the result.
+		/// </summary>
+		public bool ConnectionTest()
+		{
+			StateStore();
+			WizardState state = (WizardState)State;
+			state.Errors.Clear();
+			state.Validate();
+			object error;
+			if (state.Errors.Find(StateID, out error))
+			{
+				AdvancedMessageBox.Show(this, error.ToString(), Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+
+			bool success = false;
+			Exception exception = null;
+			object result;
+			if (!ThreadExecute(delegate(BackgroundWorkerEx aWorker, DoWorkEventArgs aEventArgs)
+				{
+					EmailNotificationBase.Send(state.From, string.Join(";", state.To), TEST_SUBJECT, TEST_BODY, state.SmtpServer, int.Parse(state.Port),
+						state.Authentication ? state.Login : null, state.Password, null, false,
+						delegate(bool aSuccess, Exception aException, string aTo, Attachment[] aAttachments) { success = aSuccess; exception = aException; });
+				}, null, true, true, out result))
+				return false;
+
+			if (success)
+				AdvancedMessageBox.Show(this, Strings.StepSmtp_AdvancedMessageBox_Finished, Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			else if (TimeoutCheck(exception))
+				AdvancedMessageBox.Show(this, Strings.StepSmtp_AdvancedMessageBox_TextTimeout, Strings.StepSmtp_ConnectionNotSuccessful, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			else
+				AdvancedMessageBox.Show(this, Strings.StepSmtp_AdvancedMessageBox_TextError, Strings.StepSmtp_ConnectionNotSuccessful, MessageBoxButtons.OK, MessageBoxIcon.Error, ExceptionUtils.ToString(exception));
+			return success;
+		}
+
+		public override void StateLoad()
+		{
+			WizardState state = (WizardState)State;
+			_Loading = true;
+			txtServer.Text = state.SmtpServer;
+			txtPort.Text = state.Port;
+			chkAuthentication.Checked = state.Authentication;
+			txtLogin.Enabled = txtPassword.Enabled = state.Authentication;
+			txtLogin.Text = state.Login;
+			txtPassword.Text = state.Password;
+			txtFrom.Text = state.From;
+			lstTo.Items.Clear();
+			foreach (string recipient in state.To)
+				lstTo.Items.Add(recipient);
+			chkIncludeSupport.Checked = state.IncludeSupportTeam;
+			_Loading = false;
+		}
+
+		public override void StateStore()
+		{
+			WizardState state = (WizardState)State;
+			state.SmtpServer = txtServer.Text.Trim();
+			state.Port = txtPort.Text.Trim();
+			state.Authentication = chkAuthentication.Checked;
+			state.Login = txtLogin.Text.Trim();
+			state.Password = txtPassword.Text;
+			state.From = txtFrom.Text.Trim();
+			state.To.Clear();
+			foreach (object recipient in lstTo.Items)
+				state.To.Add(recipient.ToString());
+			state.IncludeSupportTeam = chkIncludeSupport.Checked;
+		}
+		#endregion
+	}
+}
