@@ -37,7 +37,7 @@ namespace FormsFramework.Windows.Forms.Wizards {
 			_Caption = aCaption;
 			_State = (WizardStateBO)Activator.CreateInstance(aStateType);
 
-			ClientSize = new Size(520, 470);
+			ClientSize = new Size(520, 490);
 			StartPosition = FormStartPosition.CenterScreen;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = false;
