@@ -491,7 +491,8 @@ namespace FrameworkBase.Utils.XMLSS
 			nlVerDistributed = 5,
 			nlVerJustify = 4,
 			nlVerJustifyDistributed = 6,
-			nlVerTop = 1
+			nlVerTop = 1,
+			nlVertical = 7
 		}
 	}
 }
