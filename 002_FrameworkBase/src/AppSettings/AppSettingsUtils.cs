@@ -9,14 +9,14 @@ namespace FrameworkBase.AppSettings
                                                      string aVersion, 
                                                      string aProductShortName)
         {
-            return string.Format(@"{0}\{1}\{2}\{3}", aAssemblyCompany, aProductGroupName, aVersion, aProductShortName);
+            return Path.Combine(aAssemblyCompany, aProductGroupName, aVersion, aProductShortName);
         }
         
         public static string DirectoryPathSharedGet(string aAssemblyCompany, 
                                                     string aProductGroupName, 
                                                     string aVersion)
         {
-            return string.Format(@"{0}\{1}\{2}", aAssemblyCompany, aProductGroupName, aVersion);
+            return Path.Combine(aAssemblyCompany, aProductGroupName, aVersion);
         }
 
         public static string FilePathPrivateGet(string aAssemblyCompany,

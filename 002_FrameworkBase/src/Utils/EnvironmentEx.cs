@@ -30,6 +30,8 @@ namespace FrameworkBase.Utils
 
 			// EX: operating system version info
 			_OSVersionInfoEx = new Win32Utils.OSVERSIONINFOEX();
+			if (_OSVersionInfo.Platform != PlatformID.Win32NT)
+				return; // GetVersionEx is Windows NT only: elsewhere the managed values answer
 			_OSVersionInfoEx.dwOSVersionInfoSize = Marshal.SizeOf(typeof(Win32Utils.OSVERSIONINFOEX));
 			if (!Win32Utils.GetVersionEx(ref _OSVersionInfoEx))
 			{

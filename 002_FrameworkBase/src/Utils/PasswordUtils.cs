@@ -44,11 +44,9 @@ namespace FrameworkBase.Utils
       if (aString == null)
         return null;
       
-			if (aString.Length < DECODED_MAX_LEN)
-			{
-				string temp = aString.Length.ToString();
-				aString = aString + temp[temp.Length - 1];
-			}
+			// the last digit of the length is always appended: Decode drops it
+			string temp = aString.Length.ToString();
+			aString = aString + temp[temp.Length - 1];
 
       StringBuilder arr1 = new StringBuilder();
       int shCnst;

@@ -120,7 +120,8 @@ namespace FrameworkBase.Utils
 
 					if(!(exception is WebException)
 						&& !String.IsNullOrEmpty(exception.Message)
-						&& exception.Message.Contains(@"Client found response content type of 'text/html"))
+						&& (exception.Message.Contains(@"Client found response content type of 'text/html")
+							|| exception.Message.Contains("<html"))) // Mono leaves the content types out of the message, the page is in it
 					{
 						string message = StringUtils.HtmlTitleGet(exception.Message) + Environment.NewLine + requestAndResponseInfo;
 						//Convert it a WebException, since we could have a tagged retry.

@@ -145,9 +145,6 @@ namespace FrameworkBase.Utils
 					AddressesAdd(message.Bcc, aBcc);
 					message.Subject = aSubject;
 					message.Body = aBody;
-					if (aAttachments != null)
-						foreach (Attachment attachment in aAttachments)
-							message.Attachments.Add(attachment);
 
 					string server = string.IsNullOrEmpty(aSmtpServer) ? ConfigurationManager.AppSettings["SmtpServer"] : aSmtpServer;
 					SmtpClient client = string.IsNullOrEmpty(server) ? new SmtpClient() : new SmtpClient(server);
@@ -155,7 +152,17 @@ namespace FrameworkBase.Utils
 						client.Port = aPort;
 					if (!string.IsNullOrEmpty(aUser))
 						client.Credentials = new NetworkCredential(aUser, aPassword);
-					client.Send(message);
+					try
+					{
+						if (aAttachments != null)
+							foreach (Attachment attachment in aAttachments)
+								message.Attachments.Add(attachment);
+						client.Send(message);
+					}
+					finally
+					{
+						message.Attachments.Clear(); // the attachments are the caller's: disposing the message must not dispose them
+					}
 				}
 				return true;
 			}

@@ -149,6 +149,8 @@ namespace FrameworkBase.Business.Settings
               vProperty.InitialValue = Convert.ChangeType(aReader.ReadString(), vProperty.PropertyType);
             aReader.ReadEndElement(); // /prop
           }
+        else
+          aReader.Skip(); // not a property of this object
       }
       aReader.ReadEndElement(); // /Settings
     }

@@ -130,7 +130,8 @@ namespace FrameworkBase.Business.Settings
     /// </summary>
     internal void Save()
     {
-      _InitialValue = _CurrentValue;
+      _InitialValue = Value; // the current value, or the loaded one when it was not changed
+      _isInitialValueSet = true;
       _CurrentValue = (TPropertyType)NullValueGet();
       _isSet = false;
     }

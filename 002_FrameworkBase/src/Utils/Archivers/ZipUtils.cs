@@ -19,7 +19,7 @@ namespace FrameworkBase.Utils.Archivers
         using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
           entry = fileName.Replace(aSourceDir, string.Empty);
-          if (entry.StartsWith("\\"))
+          if (entry.StartsWith("\\") || entry.StartsWith("/"))
             entry = entry.Substring(1, entry.Length - 1);
 
           StreamCompress(stream, entry, aZipStream);
@@ -116,7 +116,7 @@ namespace FrameworkBase.Utils.Archivers
           foreach (string dirName in dirs)
           {
             entry = dirName.Replace(aSourceDir, string.Empty);
-            if (entry.StartsWith("\\"))
+            if (entry.StartsWith("\\") || entry.StartsWith("/"))
               entry = entry.Substring(1, entry.Length - 1);
             
             emptyDir = new ZipEntry(StringUtils.StringSuffixForce(entry, "/"));
@@ -196,8 +196,8 @@ namespace FrameworkBase.Utils.Archivers
           ZipEntry entry;
           while ((entry = zipStream.GetNextEntry()) != null)
           {
-            string entryName = string.Format("{0}\\{1}", aTargetDirPath, entry.Name).Replace("/", "\\");
-            int separatorIndex = entryName.LastIndexOf('\\');
+            string entryName = Path.Combine(aTargetDirPath, entry.Name.Replace('\\', '/').Replace('/', Path.DirectorySeparatorChar));
+            int separatorIndex = entryName.LastIndexOf(Path.DirectorySeparatorChar);
 
             if (separatorIndex > 0)
             {

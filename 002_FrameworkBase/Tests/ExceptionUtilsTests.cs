@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using FrameworkBase.Exceptions;
+using FrameworkBase.Utils;
+using NUnit.Framework;
+
+namespace FrameworkBase.Tests
+{
+	[TestFixture]
+	public class ExceptionUtilsTests
+	{
+		private static ExceptionFramework Nested()
+		{
+			try
+			{
+				throw new ExceptionFramework("outer", new InvalidOperationException("inner"), ExceptionKind.ekUser);
+			}
+			catch (ExceptionFramework e)
+			{
+				e.InnerExceptionList.Add(new ArgumentException("extra"));
+				return e;
+			}
+		}
+
+		[Test]
+		public void ToString_DumpsNestedExceptionFramework()
+		{
+			ExceptionFramework e = Nested();
+			string text = ExceptionUtils.ToString(e);
+			StringAssert.Contains("[e] Message: outer", text);
+			StringAssert.Contains("Type: FrameworkBase.Exceptions.ExceptionFramework", text);
+			StringAssert.Contains("Kind=ekUser", text);
+			StringAssert.Contains("Id=" + e.Id, text);
+			StringAssert.Contains("Process Id: " + Process.GetCurrentProcess().Id, text);
+			StringAssert.Contains("[e.0] Message: inner", text);
+			StringAssert.Contains("[e.1] Message: extra", text);
+			StringAssert.Contains("Nested", text);
+		}
+
+		[Test]
+		public void ShortForms_Attachments_AndSerialization()
+		{
+			ExceptionFramework e = Nested();
+			string nl = Environment.NewLine;
+			Assert.AreEqual("Exceptions:" + nl + "inner" + nl + "outer" + nl, ExceptionUtils.ToStringShort(e));
+			Assert.AreEqual("outer" + nl + nl + "Other messages:" + nl + "1) inner", ExceptionUtils.ToStringInternalMessages(e));
+			Assert.IsNull(ExceptionUtils.ToString(null));
+
+			e.ZipAttachments.AddFromByteArray("log.txt", new byte[] { 1, 2, 3 });
+			ZipAttachments attachments = ExceptionUtils.AttachmentsGet(new Exception("wrapper", e));
+			Assert.AreEqual(1, attachments.Count);
+			Assert.AreEqual("log.txt", attachments.Cast<ZipAttachment>().Single().Name);
+
+			BinaryFormatter formatter = new BinaryFormatter();
+			MemoryStream stream = new MemoryStream();
+			formatter.Serialize(stream, e);
+			stream.Position = 0;
+			ExceptionFramework copy = (ExceptionFramework)formatter.Deserialize(stream);
+			Assert.AreEqual(ExceptionKind.ekUser, copy.Kind);
+			Assert.AreEqual(e.Id, copy.Id);
+			Assert.AreEqual("extra", copy.InnerExceptionList[0].Message);
+			Assert.AreEqual(1, copy.ZipAttachments.Count);
+			Assert.AreEqual(e.SystemInfo.ProcessId, copy.SystemInfo.ProcessId);
+		}
+	}
+}
