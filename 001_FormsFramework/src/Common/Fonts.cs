@@ -17,7 +17,8 @@ namespace FormsFramework.Common
         {
             IDictionary lDictionary = this;
             foreach (FontFamily lFontFamily in FontFamily.Families)
-                lDictionary.Add(lFontFamily.Name, lFontFamily.Name);
+                if (!lDictionary.Contains(lFontFamily.Name))   // fontconfig (Mono) lists a family once per font file
+                    lDictionary.Add(lFontFamily.Name, lFontFamily.Name);
         }
         #endregion
     }

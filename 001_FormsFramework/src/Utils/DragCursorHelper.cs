@@ -31,7 +31,8 @@ namespace FormsFramework.Utils
       {
         if (aCursor != null)
         {
-          DestroyIcon(aCursor.Handle);
+          if (Environment.OSVersion.Platform == PlatformID.Win32NT)   // user32 exists on Windows only; elsewhere Dispose frees the cursor
+            DestroyIcon(aCursor.Handle);
           aCursor.Dispose();
           aCursor = null;
         }
@@ -41,6 +42,8 @@ namespace FormsFramework.Utils
     private static Bitmap GetCursorImage(Cursor aBaseCursor)
     {
       Size cursorSize = aBaseCursor.Size;
+      if (cursorSize.IsEmpty)   // Mono: the standard cursors report no size
+        cursorSize = SystemInformation.CursorSize;
       using (var image = new Bitmap(cursorSize.Width, cursorSize.Height))
       {
         using (Graphics graph = Graphics.FromImage(image))

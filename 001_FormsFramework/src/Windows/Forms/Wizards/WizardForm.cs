@@ -41,6 +41,8 @@ namespace FormsFramework.Windows.Forms.Wizards {
 			StartPosition = FormStartPosition.CenterScreen;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = false;
+			if (!string.IsNullOrEmpty(aCaption))
+				Text = aCaption;
 
 			PanelControl header = new PanelControl();
 			header.Dock = DockStyle.Top;
