@@ -144,17 +144,10 @@ namespace SmtpConfigurator
 		/// </summary>
 		public bool ConnectionTest()
 		{
-			StateStore();
-			WizardState state = (WizardState)State;
-			state.Errors.Clear();
-			state.Validate();
-			object error;
-			if (state.Errors.Find(StateID, out error))
-			{
-				AdvancedMessageBox.Show(this, error.ToString(), Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			if (!StateValidate())
 				return false;
-			}
 
+			WizardState state = (WizardState)State;
 			bool success = false;
 			Exception exception = null;
 			object result;

@@ -139,16 +139,8 @@ namespace FormsFramework.Windows.Forms.Wizards {
 					break;
 
 				case WizardCommand.Accept:
-					WizardPage page = _Pages[_PageIndex];
-					page.StateStore();
-					_State.Errors.Clear();
-					_State.Validate();
-
-					object error;
-					if (_State.Errors.Find(page.StateID, out error)) {
-						AdvancedMessageBox.Show(this, error.ToString(), page.Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					if (!_Pages[_PageIndex].StateValidate())
 						return;
-					}
 
 					if (_PageTypes[_PageIndex] == PageType.ptFinish || _PageIndex == _Pages.Count - 1) {
 						_State.Save();

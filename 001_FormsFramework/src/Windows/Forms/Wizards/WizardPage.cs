@@ -1,3 +1,5 @@
+using System.Windows.Forms;
+
 namespace FormsFramework.Windows.Forms.Wizards {
 	/// <summary>
 	/// Base class for a wizard page: it carries the wizard state, its title and description.
@@ -47,6 +49,21 @@ namespace FormsFramework.Windows.Forms.Wizards {
 		///		Stores the page's input in the state.
 		/// </summary>
 		public virtual void StateStore() {
+		}
+
+		/// <summary>
+		///		Stores the page's input in the state and validates the state; shows this page's error and returns false when it has one.
+		/// </summary>
+		public bool StateValidate() {
+			StateStore();
+			_State.Errors.Clear();
+			_State.Validate();
+
+			object error;
+			if (!_State.Errors.Find(StateID, out error))
+				return true;
+			AdvancedMessageBox.Show(this, error.ToString(), Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			return false;
 		}
 		#endregion
 	}
