@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using FormsFramework.Common;
 using FormsFramework.Utils;
 using FormsFramework.Windows.Forms;
@@ -114,6 +116,13 @@ namespace FormsFramework.Tests
 			}
 		}
 
+		/// <summary>The text of the hint that the default ToolTipController shows last (Mono's ToolTip keeps it in its tooltip window).</summary>
+		private static string HintShown()
+		{
+			object r1 = typeof(ToolTipController).GetField("_ToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdvancedDefaultToolTipController.DefaultController);
+			return ((Control)typeof(ToolTip).GetField("tooltip_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(r1)).Text;
+		}
+
 		[Test]
 		public void ControlErrorShow_FocusesAndMarksTheControlUntilHidden()
 		{
@@ -126,6 +135,8 @@ namespace FormsFramework.Tests
 
 				form.ErrorHide(form.City);
 				Assert.AreEqual(SystemColors.Window, form.City.BackColor);
+				form.ErrorShow(form.City, "City is closed");
+				Assert.AreEqual("City is closed", HintShown(), "the hint shows the message given, not the earlier one");
 				form.Close();
 			}
 		}

@@ -79,9 +79,10 @@ namespace FormsFramework.Tests
 				Ui.Click(check);
 				Assert.IsTrue(check.Checked);
 				text.Text = "Anna";
-				memo.Text = "line 1\r\nline 2";
+				memo.Text = "line 1\r\nline 2\r\nline 3";
 				Assert.IsInstanceOf<RIMemoExEdit>(memo.Properties, "the editor takes the repository item registered for AdvancedMemoExEdit");
-				Assert.AreEqual(2, memo.MaskBox.Lines.Length);
+				Assert.AreEqual(3, memo.MaskBox.Lines.Length);
+				Assert.AreEqual(memo.ClientSize.Height, memo.MaskBox.Height, "all lines show");
 				form.Close();
 			}
 		}
@@ -165,6 +166,11 @@ namespace FormsFramework.Tests
 			using (Form form = FormShow(panel))
 			{
 				Assert.AreEqual(AdvancedBorderStyle.NoBorder, panel.BorderStyle);
+				foreach (Point asked in new[] { new Point(0, 0), new Point(-50, -60), new Point(-100, -120) })
+				{
+					panel.SetDisplayRectLocation(asked.X, asked.Y, panel.DisplayRectangle);
+					Assert.AreEqual(asked, panel.DisplayRectangle.Location);
+				}
 				panel.SetDisplayRectLocation(-500, 50, panel.DisplayRectangle);
 				Assert.AreEqual(new Point(panel.ClientSize.Width - 300, 0), panel.DisplayRectangle.Location);
 				form.Close();

@@ -223,9 +223,13 @@ namespace SmtpConfigurator.Tests
 			WizardOpen();
 			SmtpFill("smtp.example.com", 25, "sender@example.com", "admin@example.com");
 			Click("Next >");
+			((CheckBox)Field("chkSendLog")).Checked = true;
 			Click("< Back");
 			Assert.IsInstanceOf<StepSmtp>(_Wizard.CurrentPage);
 			Assert.AreEqual("smtp.example.com", Field("txtServer").Text);
+			Click("Next >");
+			Assert.IsTrue(((CheckBox)Field("chkSendLog")).Checked);
+			Click("< Back");
 			Click("Cancel");
 
 			Assert.AreEqual(DialogResult.Cancel, _Wizard.DialogResult);

@@ -10,7 +10,7 @@ namespace SmtpConfigurator
 	{
 		#region Fields
 
-		private readonly AdvancedCheckEdit chkSendLog = new AdvancedCheckEdit();
+		private readonly AdvancedCheckEdit _chkSendLog = new AdvancedCheckEdit();
 
 		#endregion
 
@@ -18,10 +18,10 @@ namespace SmtpConfigurator
 
 		public StepConfiguration()
 		{
-			chkSendLog.Name = "chkSendLog";
-			chkSendLog.ResourceID = "OptionSendLog_Text";
-			chkSendLog.SetBounds(12, 12, 400, chkSendLog.Height);
-			Controls.Add(chkSendLog);
+			_chkSendLog.Name = "chkSendLog";
+			_chkSendLog.ResourceID = "OptionSendLog_Text";
+			_chkSendLog.SetBounds(12, 12, 400, _chkSendLog.Height);
+			Controls.Add(_chkSendLog);
 		}
 		#endregion
 
@@ -42,12 +42,12 @@ namespace SmtpConfigurator
 
 		public override void StateLoad()
 		{
-			chkSendLog.Checked = ((WizardState)State).SendLog;
+			_chkSendLog.Checked = ((WizardState)State).SendLog;
 		}
 
 		public override void StateStore()
 		{
-			((WizardState)State).SendLog = chkSendLog.Checked;
+			((WizardState)State).SendLog = _chkSendLog.Checked;
 		}
 		#endregion
 	}

@@ -27,18 +27,18 @@ namespace SmtpConfigurator
 
 		#region Fields
 
-		private readonly AdvancedTextEdit txtServer = new AdvancedTextEdit();
-		private readonly AdvancedTextEdit txtPort = new AdvancedTextEdit();
-		private readonly AdvancedCheckEdit chkAuthentication = new AdvancedCheckEdit();
-		private readonly AdvancedTextEdit txtLogin = new AdvancedTextEdit();
-		private readonly AdvancedTextEdit txtPassword = new AdvancedTextEdit();
-		private readonly AdvancedTextEdit txtFrom = new AdvancedTextEdit();
-		private readonly AdvancedTextEdit txtTo = new AdvancedTextEdit();
-		private readonly AdvancedButton btnAdd = new AdvancedButton();
-		private readonly ListBoxControl lstTo = new ListBoxControl();
-		private readonly AdvancedButton btnRemove = new AdvancedButton();
-		private readonly AdvancedCheckEdit chkIncludeSupport = new AdvancedCheckEdit();
-		private readonly AdvancedButton btnTestConnection = new AdvancedButton();
+		private readonly AdvancedTextEdit _txtServer = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit _txtPort = new AdvancedTextEdit();
+		private readonly AdvancedCheckEdit _chkAuthentication = new AdvancedCheckEdit();
+		private readonly AdvancedTextEdit _txtLogin = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit _txtPassword = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit _txtFrom = new AdvancedTextEdit();
+		private readonly AdvancedTextEdit _txtTo = new AdvancedTextEdit();
+		private readonly AdvancedButton _btnAdd = new AdvancedButton();
+		private readonly ListBoxControl _lstTo = new ListBoxControl();
+		private readonly AdvancedButton _btnRemove = new AdvancedButton();
+		private readonly AdvancedCheckEdit _chkIncludeSupport = new AdvancedCheckEdit();
+		private readonly AdvancedButton _btnTestConnection = new AdvancedButton();
 		private bool _Loading;
 
 		#endregion
@@ -47,34 +47,33 @@ namespace SmtpConfigurator
 
 		public StepSmtp()
 		{
-			ControlAdd("StepSmtp_lblServer", "txtServer", txtServer, 12, 130, 240);
-			ControlAdd("StepSmtp_lblPort", "txtPort", txtPort, 40, 130, 60);
-			ControlAdd(null, "chkAuthentication", chkAuthentication, 68, 12, 300);
-			ControlAdd("StepSmtp_lblLogin", "txtLogin", txtLogin, 94, 150, 200);
-			ControlAdd("StepSmtp_lblPassword", "txtPassword", txtPassword, 122, 150, 200);
-			ControlAdd("StepSmtp_lblFrom", "txtFrom", txtFrom, 156, 130, 240);
+			ControlAdd("StepSmtp_lblServer", "txtServer", _txtServer, 12, 130, 240);
+			ControlAdd("StepSmtp_lblPort", "txtPort", _txtPort, 40, 130, 60);
+			ControlAdd(null, "chkAuthentication", _chkAuthentication, 68, 12, 300);
+			ControlAdd("StepSmtp_lblLogin", "txtLogin", _txtLogin, 94, 130, 200);
+			ControlAdd("StepSmtp_lblPassword", "txtPassword", _txtPassword, 122, 130, 200);
+			ControlAdd("StepSmtp_lblFrom", "txtFrom", _txtFrom, 156, 130, 240);
 			ControlAdd("StepSmtp_lblRootUser", null, null, 188, 0, 0);
-			ControlAdd("StepSmtp_lblTo", "txtTo", txtTo, 212, 130, 240);
-			ControlAdd(null, "btnAdd", btnAdd, 210, 380, 90);
-			ControlAdd(null, "lstTo", lstTo, 240, 130, 240);
-			ControlAdd(null, "btnRemove", btnRemove, 240, 380, 90);
-			ControlAdd(null, "chkIncludeSupport", chkIncludeSupport, 318, 12, 360);
-			ControlAdd(null, "btnTestConnection", btnTestConnection, 346, 12, 150);
-			lstTo.Height = 70;
-			txtLogin.Left = txtPassword.Left = 130;
-			txtPassword.Properties.PasswordChar = '*';
+			ControlAdd("StepSmtp_lblTo", "txtTo", _txtTo, 212, 130, 240);
+			ControlAdd(null, "btnAdd", _btnAdd, 210, 380, 90);
+			ControlAdd(null, "lstTo", _lstTo, 240, 130, 240);
+			ControlAdd(null, "btnRemove", _btnRemove, 240, 380, 90);
+			ControlAdd(null, "chkIncludeSupport", _chkIncludeSupport, 318, 12, 360);
+			ControlAdd(null, "btnTestConnection", _btnTestConnection, 346, 12, 150);
+			_lstTo.Height = 70;
+			_txtPassword.Properties.PasswordChar = '*';
 
-			chkAuthentication.ResourceID = "StepSmtp_chkAuthentication";
-			chkIncludeSupport.ResourceID = "StepSmtp_chkIncludeSupport";
-			btnAdd.ResourceID = "StepSmtp_btnAdd";
-			btnRemove.ResourceID = "StepSmtp_btnRemove";
-			btnTestConnection.ResourceID = "StepSmtp_btnTestConnection";
+			_chkAuthentication.ResourceID = "StepSmtp_chkAuthentication";
+			_chkIncludeSupport.ResourceID = "StepSmtp_chkIncludeSupport";
+			_btnAdd.ResourceID = "StepSmtp_btnAdd";
+			_btnRemove.ResourceID = "StepSmtp_btnRemove";
+			_btnTestConnection.ResourceID = "StepSmtp_btnTestConnection";
 
-			chkAuthentication.CheckedChanged += delegate { txtLogin.Enabled = txtPassword.Enabled = chkAuthentication.Checked; };
-			chkIncludeSupport.CheckedChanged += IncludeSupport_CheckedChanged;
-			btnAdd.Click += delegate { RecipientAdd(); };
-			btnRemove.Click += delegate { if (lstTo.SelectedIndex >= 0) lstTo.Items.RemoveAt(lstTo.SelectedIndex); };
-			btnTestConnection.Click += delegate { ConnectionTest(); };
+			_chkAuthentication.CheckedChanged += delegate { _txtLogin.Enabled = _txtPassword.Enabled = _chkAuthentication.Checked; };
+			_chkIncludeSupport.CheckedChanged += IncludeSupport_CheckedChanged;
+			_btnAdd.Click += delegate { RecipientAdd(); };
+			_btnRemove.Click += delegate { if (_lstTo.SelectedIndex >= 0) _lstTo.Items.RemoveAt(_lstTo.SelectedIndex); };
+			_btnTestConnection.Click += delegate { ConnectionTest(); };
 		}
 		#endregion
 
@@ -116,17 +115,17 @@ namespace SmtpConfigurator
 
 		private void IncludeSupport_CheckedChanged(object aSender, EventArgs aEventArgs)
 		{
-			if (!_Loading && chkIncludeSupport.Checked &&
+			if (!_Loading && _chkIncludeSupport.Checked &&
 				AdvancedMessageBox.Show(this, Strings.mbox_IncludeSupportTeam, Title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-				chkIncludeSupport.Checked = false;
+				_chkIncludeSupport.Checked = false;
 		}
 
 		private void RecipientAdd()
 		{
-			string recipient = txtTo.Text.Trim();
-			if (recipient.Length > 0 && !lstTo.Items.Contains(recipient))
-				lstTo.Items.Add(recipient);
-			txtTo.Text = string.Empty;
+			string recipient = _txtTo.Text.Trim();
+			if (recipient.Length > 0 && !_lstTo.Items.Contains(recipient))
+				_lstTo.Items.Add(recipient);
+			_txtTo.Text = string.Empty;
 		}
 
 		private static bool TimeoutCheck(Exception aException)
@@ -172,33 +171,33 @@ namespace SmtpConfigurator
 		{
 			WizardState state = (WizardState)State;
 			_Loading = true;
-			txtServer.Text = state.SmtpServer;
-			txtPort.Text = state.Port;
-			chkAuthentication.Checked = state.Authentication;
-			txtLogin.Enabled = txtPassword.Enabled = state.Authentication;
-			txtLogin.Text = state.Login;
-			txtPassword.Text = state.Password;
-			txtFrom.Text = state.From;
-			lstTo.Items.Clear();
+			_txtServer.Text = state.SmtpServer;
+			_txtPort.Text = state.Port;
+			_chkAuthentication.Checked = state.Authentication;
+			_txtLogin.Enabled = _txtPassword.Enabled = state.Authentication;
+			_txtLogin.Text = state.Login;
+			_txtPassword.Text = state.Password;
+			_txtFrom.Text = state.From;
+			_lstTo.Items.Clear();
 			foreach (string recipient in state.To)
-				lstTo.Items.Add(recipient);
-			chkIncludeSupport.Checked = state.IncludeSupportTeam;
+				_lstTo.Items.Add(recipient);
+			_chkIncludeSupport.Checked = state.IncludeSupportTeam;
 			_Loading = false;
 		}
 
 		public override void StateStore()
 		{
 			WizardState state = (WizardState)State;
-			state.SmtpServer = txtServer.Text.Trim();
-			state.Port = txtPort.Text.Trim();
-			state.Authentication = chkAuthentication.Checked;
-			state.Login = txtLogin.Text.Trim();
-			state.Password = txtPassword.Text;
-			state.From = txtFrom.Text.Trim();
+			state.SmtpServer = _txtServer.Text.Trim();
+			state.Port = _txtPort.Text.Trim();
+			state.Authentication = _chkAuthentication.Checked;
+			state.Login = _txtLogin.Text.Trim();
+			state.Password = _txtPassword.Text;
+			state.From = _txtFrom.Text.Trim();
 			state.To.Clear();
-			foreach (object recipient in lstTo.Items)
+			foreach (object recipient in _lstTo.Items)
 				state.To.Add(recipient.ToString());
-			state.IncludeSupportTeam = chkIncludeSupport.Checked;
+			state.IncludeSupportTeam = _chkIncludeSupport.Checked;
 		}
 		#endregion
 	}

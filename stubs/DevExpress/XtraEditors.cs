@@ -51,10 +51,10 @@ namespace DevExpress.XtraEditors
 			}
 		}
 
-		/// <summary>Scrolls the display rectangle by the given deltas.</summary>
+		/// <summary>Scrolls the display rectangle by the given deltas (AutoScrollPosition takes the absolute offset; Mono's SetDisplayRectLocation does not).</summary>
 		protected void SetDisplayRectLocationInternal(int aDeltaX, int aDeltaY)
 		{
-			SetDisplayRectLocation(DisplayRectangle.X + aDeltaX, DisplayRectangle.Y + aDeltaY);
+			AutoScrollPosition = new Point(-(DisplayRectangle.X + aDeltaX), -(DisplayRectangle.Y + aDeltaY));
 		}
 
 		void ISupportInitialize.BeginInit()
@@ -77,6 +77,7 @@ namespace DevExpress.XtraEditors
 	/// <summary>A push-like check box; buttons of one GroupIndex (>= 0) in a parent check like radio buttons.</summary>
 	public class CheckButton : CheckBox
 	{
+		private static readonly System.Windows.Forms.ToolTip _ToolTip = new System.Windows.Forms.ToolTip { ShowAlways = true };
 		private readonly AppearanceObject _Appearance = new AppearanceObject();
 		private BorderStyles _BorderStyle;
 		private int _GroupIndex = -1;
@@ -117,7 +118,11 @@ namespace DevExpress.XtraEditors
 			}
 		}
 
-		public string ToolTip { get; set; }
+		public string ToolTip
+		{
+			get { return _ToolTip.GetToolTip(this); }
+			set { _ToolTip.SetToolTip(this, value); }
+		}
 
 		protected override void OnClick(EventArgs aEventArgs)
 		{
@@ -134,6 +139,7 @@ namespace DevExpress.XtraEditors
 					if (r2 != null && r2 != this && r2._GroupIndex == _GroupIndex)
 						r2.Checked = false;
 				}
+			BackColor = Checked ? SystemColors.ControlDark : SystemColors.Control;
 			base.OnCheckedChanged(aEventArgs);
 		}
 	}
@@ -260,6 +266,14 @@ namespace DevExpress.XtraEditors
 			MaskBox.Multiline = true;
 			MaskBox.AcceptsReturn = true;
 			MaskBox.ScrollBars = ScrollBars.Vertical;
+		}
+
+		/// <summary>Mono's text box takes back the last height that was set on it (not the docked one) when its handle is made.</summary>
+		protected override void OnSizeChanged(EventArgs aEventArgs)
+		{
+			base.OnSizeChanged(aEventArgs);
+			if (MaskBox != null)
+				MaskBox.Height = ClientSize.Height;
 		}
 	}
 

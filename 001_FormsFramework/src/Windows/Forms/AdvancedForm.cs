@@ -333,7 +333,7 @@ namespace FormsFramework.Windows.Forms
 
         protected void ControlErrorShow(Control aControl, String aErrorMessage)
         {
-            if (!_messages.ContainsKey(aControl)) _messages.Add(aControl, aErrorMessage);
+            _messages[aControl] = aErrorMessage;
             FocusSetAndErrorShow(aControl);
         }
 

@@ -124,13 +124,15 @@ namespace FormsFramework.Windows.Forms.Wizards {
 
 		/// <summary>
 		///		Runs a wizard command: Accept validates the page and moves on (on the finish page it saves
-		///		the state and closes with OK), Back moves back without validating, Cancel closes without saving.
+		///		the state and closes with OK), Back stores the page and moves back without validating, Cancel closes without saving.
 		/// </summary>
 		public void CommandExecute(WizardCommand aCommand) {
 			switch (aCommand) {
 				case WizardCommand.Back:
-					if (_BackButton.Enabled)
+					if (_BackButton.Enabled) {
+						_Pages[_PageIndex].StateStore();
 						PageShow(_PageIndex - 1);
+					}
 					break;
 
 				case WizardCommand.Cancel:
