@@ -80,6 +80,13 @@ namespace FrameworkBase.Tests
 			((IByteArrayPortableObject)copy).ByteArrayLoad(bytes);
 			Assert.AreEqual(new[] { "port", "server" }, Keys(copy));
 			Assert.AreEqual(25, copy["port"]);
+			copy.Add("user", "anna");
+			Assert.AreEqual(new[] { "port", "server", "user" }, Keys(copy), "the loaded collection is itself");
+			Assert.AreEqual(3, copy.Count);
+			Assert.AreEqual(3, copy.Cast<object>().Count());
+			copy.Remove("port");
+			Assert.AreEqual(new object[] { "smtp.example.com", "anna" }, copy.Values.Cast<object>().ToArray());
+			Assert.AreEqual(2, copy.Count);
 
 			ZippedCollection zipped = new ZippedCollection();
 			zipped.Add("text", new string('z', 1000));
@@ -96,6 +103,8 @@ namespace FrameworkBase.Tests
 			StringAssert.Contains("<data>", writer.ToString());
 			NameValueCollectionEx fromXml = (NameValueCollectionEx)serializer.Deserialize(new StringReader(writer.ToString()));
 			Assert.AreEqual("smtp.example.com", fromXml["server"]);
+			fromXml.Add("user", "anna");
+			Assert.AreEqual(3, fromXml.Count);
 		}
 	}
 }

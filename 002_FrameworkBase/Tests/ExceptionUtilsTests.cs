@@ -2,9 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
+using ICSharpCode.SharpZipLib.Zip;
 using NUnit.Framework;
 
 namespace FrameworkBase.Tests
@@ -64,6 +67,17 @@ namespace FrameworkBase.Tests
 			Assert.AreEqual("extra", copy.InnerExceptionList[0].Message);
 			Assert.AreEqual(1, copy.ZipAttachments.Count);
 			Assert.AreEqual(e.SystemInfo.ProcessId, copy.SystemInfo.ProcessId);
+
+			// an exception from another process brings its system info as an XML attachment
+			typeof(SystemInfo).GetField("_ProcessId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(e.SystemInfo, "0");
+			ZipAttachment info = ExceptionUtils.AttachmentsGet(e).Cast<ZipAttachment>().Single(a => a.Name == "SI-" + e.Id + ".xml");
+			using (ZipInputStream zip = new ZipInputStream(new MemoryStream(info.Data)))
+			{
+				zip.GetNextEntry();
+				XmlDocument document = new XmlDocument();
+				document.Load(zip);
+				Assert.AreEqual("0", document.SelectSingleNode("/SystemInfo/ProcessId").InnerText);
+			}
 		}
 	}
 }

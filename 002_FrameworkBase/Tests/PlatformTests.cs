@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
+using FrameworkBase.Exceptions;
 using FrameworkBase.Mail.MAPI;
 using FrameworkBase.Utils;
 using FrameworkBase.Utils.WindowsService;
@@ -13,7 +14,12 @@ namespace FrameworkBase.Tests
 	{
 		public class Echo : MarshalByRefObject
 		{
-			public string Say(string aText) { return "echo " + aText; }
+			public string Say(string aText)
+			{
+				if (aText.Length == 0)
+					throw new ExceptionFrameworkArgument("Nothing to say");
+				return "echo " + aText;
+			}
 		}
 
 		[Test]
@@ -35,6 +41,7 @@ namespace FrameworkBase.Tests
 				Echo proxy = (Echo)Activator.GetObject(typeof(Echo), "ipc://FrameworkBaseTest7001:1/echo");
 				Assert.IsTrue(RemotingServices.IsTransparentProxy(proxy));
 				Assert.AreEqual("echo hi", proxy.Say("hi"));
+				Assert.AreEqual("Nothing to say", Assert.Throws<ExceptionFrameworkArgument>(() => proxy.Say("")).Message, "the server's exception reaches the client");
 			}
 			finally
 			{

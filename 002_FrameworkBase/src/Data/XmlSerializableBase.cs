@@ -100,7 +100,15 @@ namespace FrameworkBase.Data {
 				FieldInfo[] fields = innerObjectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				for (int i = 0; i < fields.Length; i++) {
 					FieldInfo field = fields[i];
-					field.SetValue(this, innerObjectType.GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(innerObject));
+					object value = innerObjectType.GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(innerObject);
+					//references of the unserialized object to itself, also those of its views (Keys, Values), are to this object
+					if (value == innerObject)
+						value = this;
+					else if (value != null)
+						foreach (FieldInfo viewField in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+							if (viewField.GetValue(value) == innerObject)
+								viewField.SetValue(value, this);
+					field.SetValue(this, value);
 				}
 				innerObjectType = innerObjectType.BaseType;
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace FrameworkBase.Exceptions
 {
@@ -11,5 +12,6 @@ namespace FrameworkBase.Exceptions
 		public ExceptionBusinessBase() { }
 		public ExceptionBusinessBase(string aMessage) : base(aMessage) { }
 		public ExceptionBusinessBase(string aMessage, ExceptionKind aKind) : base(aMessage, aKind) { }
+		public ExceptionBusinessBase(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace FrameworkBase.Exceptions
 {
@@ -10,6 +11,7 @@ namespace FrameworkBase.Exceptions
 	{
 		public ExceptionFrameworkArgument(string aMessage) : base(aMessage) { }
 		public ExceptionFrameworkArgument(string aMessage, ExceptionKind aKind) : base(aMessage, aKind) { }
+		public ExceptionFrameworkArgument(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 
 	/// <summary>
@@ -20,5 +22,6 @@ namespace FrameworkBase.Exceptions
 	{
 		public ExceptionFrameworkArgumentOutOfRange(string aMessage) : base(aMessage) { }
 		public ExceptionFrameworkArgumentOutOfRange(string aMessage, ExceptionKind aKind) : base(aMessage, aKind) { }
+		public ExceptionFrameworkArgumentOutOfRange(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace FrameworkBase.Exceptions
 {
@@ -10,6 +11,7 @@ namespace FrameworkBase.Exceptions
 	{
 		public ExceptionWin32(string aMessage) : base(aMessage, ExceptionKind.ekSystem) { }
 		public ExceptionWin32(string aMessage, Exception aInnerException) : base(aMessage, aInnerException, ExceptionKind.ekSystem) { }
+		public ExceptionWin32(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 
 	/// <summary>
@@ -18,6 +20,8 @@ namespace FrameworkBase.Exceptions
 	[Serializable]
 	public class ExceptionActiveDirectory : ExceptionFramework
 	{
+		public ExceptionActiveDirectory() { }
+		public ExceptionActiveDirectory(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 
 	/// <summary>
@@ -26,6 +30,8 @@ namespace FrameworkBase.Exceptions
 	[Serializable]
 	public class ExceptionSQLExecuter : ExceptionFramework
 	{
+		public ExceptionSQLExecuter() { }
+		public ExceptionSQLExecuter(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 
 	/// <summary>
@@ -36,5 +42,6 @@ namespace FrameworkBase.Exceptions
 	{
 		public ExceptionWindowsService(string aMessage) : base(aMessage, ExceptionKind.ekSystem) { }
 		public ExceptionWindowsService(string aMessage, Exception aInnerException) : base(aMessage, aInnerException, ExceptionKind.ekSystem) { }
+		public ExceptionWindowsService(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext) : base(aSerializationInfo, aStreamingContext) { }
 	}
 }

@@ -36,11 +36,6 @@ namespace FrameworkBase.Log
 			Write(aLevel, aSource, aMessage, null);
 		}
 
-		public static void Write(TraceLevel aLevel, string aSource, Exception aException)
-		{
-			Write(aLevel, aSource, FrameworkBaseDefs.TRACE_COMMENT_ERROR, aException);
-		}
-
 		public static void WriteError(string aSource, Exception aException)
 		{
 			Write(TraceLevel.Error, aSource, FrameworkBaseDefs.TRACE_COMMENT_ERROR, aException);

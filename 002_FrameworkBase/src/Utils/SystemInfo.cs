@@ -78,7 +78,7 @@ namespace FrameworkBase.Utils
 		public string ToStringXml()
 		{
 			StringBuilder sb = new StringBuilder();
-			using (XmlWriter writer = XmlWriter.Create(sb, new XmlWriterSettings { Indent = true }))
+			using (XmlWriter writer = XmlWriter.Create(sb, new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true }))
 			{
 				writer.WriteStartElement("SystemInfo");
 				writer.WriteElementString("Created", _Created.ToString("s"));

@@ -109,9 +109,9 @@ namespace FrameworkBase.Utils
 		/// </summary>
 		public static string AttributeStringGet(XPathNodeIterator aIterator, string aName, string aDefault)
 		{
-			string value = aIterator.Current.GetAttribute(aName, string.Empty);
+			XPathNavigator navigator = aIterator.Current.Clone();
 
-			return value == null ? aDefault : value;
+			return navigator.MoveToAttribute(aName, string.Empty) ? navigator.Value : aDefault;
 		}
 
 		public static void AttributeValueSet(XmlNode aNode, string aName, bool aValue)

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using System.Xml;
+using System.Xml.XPath;
 using System.Management;
 using System.Security.Permissions;
 using FrameworkBase.Utils;
@@ -116,6 +117,15 @@ namespace FrameworkBase.Utils.Test
 
             XmlNode node = ((XmlNode)_nodes[9]).SelectSingleNode("node1");
             Assert.IsTrue(1 == XmlUtils.ChildrenNodeWithNameCount(node, "subnode3"));
+		}
+
+		[Test]
+		public void AttributeStringGet_Test()
+		{
+			XPathNodeIterator iterator = ((XmlNode)_nodes[5]).CreateNavigator().Select("node1");
+			iterator.MoveNext();
+			Assert.AreEqual("node1", XmlUtils.AttributeStringGet(iterator, "node1", "none"));
+			Assert.AreEqual("none", XmlUtils.AttributeStringGet(iterator, "owner", "none"));
 		}
 	}
 }
