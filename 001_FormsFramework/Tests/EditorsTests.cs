@@ -21,13 +21,6 @@ namespace FormsFramework.Tests
 			public int MinHeight { get { return MinItemHeight; } }
 		}
 
-		private static Bitmap Paint(Control aControl)
-		{
-			Bitmap r1 = new Bitmap(aControl.Width, aControl.Height);
-			aControl.DrawToBitmap(r1, new Rectangle(Point.Empty, aControl.Size));
-			return r1;
-		}
-
 		/// <summary>The smallest rectangle around the pixels of aColor (text drawn in it).</summary>
 		private static Rectangle Ink(Bitmap aBitmap, Color aColor)
 		{
@@ -99,8 +92,8 @@ namespace FormsFramework.Tests
 			vertical.SetBounds(130, 0, 120, 120);
 			vertical.Text = "WWWWWWWW";
 			using (Form form = FormShow(label, vertical))
-			using (Bitmap labelImage = Paint(label))
-			using (Bitmap verticalImage = Paint(vertical))
+			using (Bitmap labelImage = Ui.Paint(label))
+			using (Bitmap verticalImage = Ui.Paint(vertical))
 			{
 				Rectangle labelInk = Ink(labelImage, label.ForeColor);
 				Rectangle verticalInk = Ink(verticalImage, vertical.ForeColor);
@@ -129,7 +122,7 @@ namespace FormsFramework.Tests
 				list.SelectedIndex = 2;
 				Assert.AreEqual(2, changes);
 
-				using (Bitmap image = Paint(list))
+				using (Bitmap image = Ui.Paint(list))
 				{
 					Rectangle selected = list.GetItemRectangle(2);
 					Rectangle other = list.GetItemRectangle(0);
@@ -149,7 +142,7 @@ namespace FormsFramework.Tests
 			{
 				button.Text = "Pick";
 				button.Color = Color.Red;
-				using (Bitmap image = Paint(button))
+				using (Bitmap image = Ui.Paint(button))
 					Assert.AreEqual(Color.Red.ToArgb(), image.GetPixel(30, 15).ToArgb());
 				Assert.AreEqual(string.Empty, button.Text);
 				form.Close();

@@ -89,13 +89,6 @@ namespace FormsFramework.Tests
 				Assert.Throws<ExceptionFramework>(() => selection.Initialize(new string[] { "Name" }, IDS, new string[0]));
 		}
 
-		private static Bitmap Drawn(Control aControl)
-		{
-			Bitmap r1 = new Bitmap(aControl.Width, aControl.Height);
-			aControl.DrawToBitmap(r1, new Rectangle(Point.Empty, aControl.Size));
-			return r1;
-		}
-
 		[Test]
 		public void CheckButtonPanel_OneButtonAtATimeIsSelected()
 		{
@@ -112,9 +105,9 @@ namespace FormsFramework.Tests
 				CheckButton day = (CheckButton)panel.Controls[0], week = (CheckButton)panel.Controls[1];
 				Assert.IsFalse(panel.Controls[2].Enabled);
 
-				Color before = Drawn(week).GetPixel(3, 3);
+				Color before = Ui.Paint(week).GetPixel(3, 3);
 				Ui.Click(week);
-				Assert.AreNotEqual(before, Drawn(week).GetPixel(3, 3), "the chosen button looks pressed");
+				Assert.AreNotEqual(before, Ui.Paint(week).GetPixel(3, 3), "the chosen button looks pressed");
 				Assert.AreEqual(7, panel.SelectedValue);
 				Ui.Click(day);
 				Assert.AreEqual(1, panel.SelectedValue);

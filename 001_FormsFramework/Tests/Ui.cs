@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -116,6 +117,14 @@ namespace FormsFramework.Tests
 		public static void Key(Control aControl, Keys aKey)
 		{
 			typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(aControl, new object[] { aKey });
+		}
+
+		/// <summary>What aControl draws, as a bitmap.</summary>
+		public static Bitmap Paint(Control aControl)
+		{
+			Bitmap r1 = new Bitmap(aControl.Width, aControl.Height);
+			aControl.DrawToBitmap(r1, new Rectangle(Point.Empty, aControl.Size));
+			return r1;
 		}
 
 		/// <summary>Lets the message loop run for aMilliseconds.</summary>
