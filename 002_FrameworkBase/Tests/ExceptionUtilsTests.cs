@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using System.Web;
+using System.Web.Hosting;
 using System.Xml;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
@@ -15,6 +18,21 @@ namespace FrameworkBase.Tests
 	[TestFixture]
 	public class ExceptionUtilsTests
 	{
+		private class FormPostRequest : SimpleWorkerRequest
+		{
+			private readonly byte[] _Body;
+
+			public FormPostRequest(string aBody) : base("/", Path.GetTempPath(), "login", "", TextWriter.Null)
+			{
+				_Body = Encoding.ASCII.GetBytes(aBody);
+			}
+
+			public override string GetHttpVerbName() { return "POST"; }
+			public override string GetKnownRequestHeader(int aIndex) { return aIndex == HeaderContentType ? "application/x-www-form-urlencoded" : aIndex == HeaderContentLength ? _Body.Length.ToString() : base.GetKnownRequestHeader(aIndex); }
+			public override byte[] GetPreloadedEntityBody() { return _Body; }
+			public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+		}
+
 		private static ExceptionFramework Nested()
 		{
 			try
@@ -77,6 +95,30 @@ namespace FrameworkBase.Tests
 				XmlDocument document = new XmlDocument();
 				document.Load(zip);
 				Assert.AreEqual("0", document.SelectSingleNode("/SystemInfo/ProcessId").InnerText);
+			}
+		}
+
+		private static void FormPostDump()
+		{
+			HttpContext.Current = new HttpContext(new FormPostRequest("user=anna&password=secret"));
+			AppDomain.CurrentDomain.SetData("text", ExceptionUtils.ToStringWithHttpContext(new Exception("boom")));
+		}
+
+		[Test]
+		public void ToStringWithHttpContext_DumpsFormWithoutPasswords()
+		{
+			// a request that reads its form takes over the configuration of its domain: it runs in a domain of its own
+			AppDomain domain = AppDomain.CreateDomain("HttpContext", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(FormPostDump);
+				string text = (string)domain.GetData("text");
+				StringAssert.Contains("user: anna", text);
+				StringAssert.DoesNotContain("secret", text);
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
 			}
 		}
 	}

@@ -42,6 +42,19 @@ namespace FrameworkBase.Tests
 		}
 
 		[Test]
+		public void ToFolderDecompress_EntryOutsideTarget_IsRefused()
+		{
+			string zip = Path.Combine(_Dir, "up.zip");
+			using (ZipOutputStream output = new ZipOutputStream(File.Create(zip)))
+			{
+				output.PutNextEntry(new ZipEntry("../x.txt"));
+				output.Write(Encoding.UTF8.GetBytes("up"), 0, 2);
+			}
+			Assert.Throws<IOException>(() => ZipUtils.ToFolderDecompress(zip, Path.Combine(_Dir, "out")));
+			Assert.IsFalse(File.Exists(Path.Combine(_Dir, "x.txt")));
+		}
+
+		[Test]
 		public void EntryNames_AreRelativeWithSlashes_FileAndStreamRoundTrips()
 		{
 			string zip = Path.Combine(_Dir, "files.zip");

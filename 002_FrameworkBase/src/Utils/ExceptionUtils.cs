@@ -446,7 +446,7 @@ namespace FrameworkBase.Utils
 				_sb.AppendLine();
 				_sb.Append(_key);
 				_sb.Append(": ");
-				_sb.Append(_request.Form[_key]);
+				_sb.Append(_key != null && (_key.IndexOf("password", StringComparison.OrdinalIgnoreCase) >= 0 || _key.IndexOf("pwd", StringComparison.OrdinalIgnoreCase) >= 0) ? "*****" : _request.Form[_key]);
 			}
 			_sb.AppendLine();
 

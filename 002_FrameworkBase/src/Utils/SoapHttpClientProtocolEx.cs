@@ -161,7 +161,7 @@ namespace FrameworkBase.Utils
 		/// <summary>
 		/// Keeps track of the requests for each thread (required to abort pending requests)
 		/// </summary>
-		private readonly Hashtable _requests = new Hashtable();
+		private readonly Hashtable _requests = Hashtable.Synchronized(new Hashtable());
 
 		/// <summary>
 		/// If set to true, bypass proxy setting and use direct connection

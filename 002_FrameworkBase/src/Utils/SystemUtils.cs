@@ -162,6 +162,7 @@ namespace FrameworkBase.Utils
 					finally
 					{
 						message.Attachments.Clear(); // the attachments are the caller's: disposing the message must not dispose them
+						client.Dispose();
 					}
 				}
 				return true;

@@ -36,7 +36,8 @@ namespace FrameworkBase.Utils.Archivers
       byte[] buffer = new byte[65536];
       ZipEntry entry = new ZipEntry(aEntryName);
       entry.DateTime = DateTime.Now;
-      entry.Size = aStream.Length;
+      if (aStream.CanSeek)
+        entry.Size = aStream.Length;
       aZipStream.PutNextEntry(entry);
 
       int count;
@@ -131,7 +132,7 @@ namespace FrameworkBase.Utils.Archivers
 
     public static MemoryStream StreamCompress(Stream aStream, string aEntryName)
     {
-      return StreamCompress(aStream, aEntryName, aStream.Length > 1048576L ? ZipCompressionLevel.Fastest : ZipCompressionLevel.Maximum);
+      return StreamCompress(aStream, aEntryName, aStream.CanSeek && aStream.Length > 1048576L ? ZipCompressionLevel.Fastest : ZipCompressionLevel.Maximum);
 
     }
 
@@ -140,7 +141,7 @@ namespace FrameworkBase.Utils.Archivers
       MemoryStream targetStream = new MemoryStream();
       ZipOutputStream zipStream = new ZipOutputStream(targetStream);
       zipStream.SetLevel((int)aLevel);
-      long iniPosition = aStream.Position;
+      long iniPosition = aStream.CanSeek ? aStream.Position : 0L;
 
       if (aStream.CanSeek)
         aStream.Seek(0, SeekOrigin.Begin);
@@ -197,6 +198,8 @@ namespace FrameworkBase.Utils.Archivers
           while ((entry = zipStream.GetNextEntry()) != null)
           {
             string entryName = Path.Combine(aTargetDirPath, entry.Name.Replace('\\', '/').Replace('/', Path.DirectorySeparatorChar));
+            if (!Path.GetFullPath(entryName).StartsWith(Path.GetFullPath(aTargetDirPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+              throw new IOException("Zip entry '" + entry.Name + "' lies outside the target folder '" + aTargetDirPath + "'");
             int separatorIndex = entryName.LastIndexOf(Path.DirectorySeparatorChar);
 
             if (separatorIndex > 0)
