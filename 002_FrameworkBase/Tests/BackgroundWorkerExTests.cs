@@ -63,12 +63,17 @@ namespace FrameworkBase.Tests
 			Assert.IsTrue(cancelled.Cancelled);
 			Assert.IsNull(looping.Result);
 
-			BackgroundWorkerEx failing = new BackgroundWorkerEx((w, e) => { throw new InvalidOperationException("boom"); }, false);
+			int runs = 0;
+			BackgroundWorkerEx failing = new BackgroundWorkerEx((w, e) => { if (runs++ == 0) throw new InvalidOperationException("boom"); }, false);
 			RunWorkerCompletedEventArgs failed = Run(failing, null, null);
 			Assert.AreEqual("boom", failed.Error.Message);
 			ExceptionFramework joined = Assert.Throws<ExceptionFramework>(() => failing.Join());
 			Assert.AreSame(failing.Exception, joined.InnerException);
 			Assert.IsTrue(failing.Join(TimeSpan.FromSeconds(1), true));
+
+			Assert.IsNull(Run(failing, null, null).Error);
+			Assert.IsTrue(failing.Join(), "a run that succeeds leaves no exception of the run before");
+			Assert.IsNull(failing.Exception);
 		}
 	}
 }

@@ -38,6 +38,9 @@ namespace FrameworkBase.Tests
 			sorted.Remove("bravo");
 			Assert.IsFalse(sorted.Contains("bravo"));
 			Assert.AreEqual(4, sorted.Count);
+			sorted.Insert(0, "zulu", "ZULU");
+			Assert.AreEqual(new[] { "alpha", "charlie", "delta", "echo", "zulu" }, Keys(sorted));
+			Assert.AreEqual("ZULU", sorted["zulu"]);
 
 			NameValueCollectionEx unsorted = new NameValueCollectionEx { Sorted = false };
 			unsorted.Add("b", 2);

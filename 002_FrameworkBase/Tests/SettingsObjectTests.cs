@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.IO;
+using System.Xml.Serialization;
 using FrameworkBase.Business.Settings;
 using NUnit.Framework;
 
@@ -19,6 +21,18 @@ namespace FrameworkBase.Tests
 			public bool Ssl { get { return PropertyValueGet<bool>("Ssl"); } set { PropertyValueSet("Ssl", value); } }
 		}
 
+		public class LoginSettings : MailSettings
+		{
+			[PropertyName("Login"), DefaultValue("anonymous")]
+			internal string Login { get { return PropertyValueGet<string>("Login"); } set { PropertyValueSet("Login", value); } }
+		}
+
+		public class MailHolder
+		{
+			public MailSettings Mail;
+			public string Name;
+		}
+
 		[Test]
 		public void Defaults_Dirty_SaveAndLoad()
 		{
@@ -26,6 +40,7 @@ namespace FrameworkBase.Tests
 			Assert.AreEqual("localhost", settings.Server);
 			Assert.AreEqual(25, settings.Port);
 			Assert.IsFalse(settings.IsDirty);
+			Assert.AreEqual("anonymous", new LoginSettings().Login);
 
 			settings.Port = 587;
 			settings.Ssl = true;
@@ -41,6 +56,31 @@ namespace FrameworkBase.Tests
 			Assert.AreEqual("localhost", loaded.Server);
 			Assert.IsFalse(loaded.IsDirty);
 			Assert.AreEqual(xml, loaded.Save());
+
+			loaded.Server = null;
+			loaded.Save();
+			loaded.Server = "smtp.example.com";
+			Assert.IsTrue(loaded.IsDirty);
+			Assert.AreEqual("smtp.example.com", loaded.Server);
+		}
+
+		[Test]
+		public void XmlSerializer_RoundTripsAsRootAndMember()
+		{
+			MailSettings settings = new MailSettings();
+			settings.Port = 587;
+			StringWriter writer = new StringWriter();
+			new XmlSerializer(typeof(MailSettings)).Serialize(writer, settings);
+			MailSettings loaded = (MailSettings)new XmlSerializer(typeof(MailSettings)).Deserialize(new StringReader(writer.ToString()));
+			Assert.AreEqual(587, loaded.Port);
+
+			MailHolder holder = new MailHolder { Mail = new MailSettings(), Name = "after" };
+			holder.Mail.Ssl = true;
+			writer = new StringWriter();
+			new XmlSerializer(typeof(MailHolder)).Serialize(writer, holder);
+			MailHolder loadedHolder = (MailHolder)new XmlSerializer(typeof(MailHolder)).Deserialize(new StringReader(writer.ToString()));
+			Assert.IsTrue(loadedHolder.Mail.Ssl);
+			Assert.AreEqual("after", loadedHolder.Name);
 		}
 
 		[Test]

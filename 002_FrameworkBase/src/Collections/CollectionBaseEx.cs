@@ -364,15 +364,16 @@ namespace FrameworkBase.Collections {
     }
 
     void IList.Insert(Int32 aIndex, Object aValue) {
-      if ((aIndex < 0) || (aIndex >= _Count)) {
+      if ((aIndex < 0) || (aIndex > _Count)) {
         throw new ExceptionFrameworkArgumentOutOfRange(SystemUtils.ExceptionMethodNameGet(MethodInfo.GetCurrentMethod()) + 
           "Index '" + aIndex + "' is out of bounds");
       }
       DictionaryEntry entry = (DictionaryEntry) aValue;
-      if (((IDictionary) this).Contains(entry.Key)) {
+      Int32 index;
+      if (this.KeyIndexFind(entry.Key, out index)) {
         throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(MethodInfo.GetCurrentMethod()) + "Item '" + entry.Key.ToString() + "' already exists");
       }
-      this.ItemInsert(entry.Key, entry.Value, aIndex);
+      this.ItemInsert(entry.Key, entry.Value, this.Sorted ? index : aIndex); // a sorted collection keeps its keys in order
     }
 
     void IList.Remove(Object aValue) {

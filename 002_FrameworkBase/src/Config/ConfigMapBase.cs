@@ -36,24 +36,27 @@ namespace FrameworkBase.Config
 		{
 			if((aSections == null) || aSections.Length <= 0)
 				return null;
-			_maps.Clear();
-			Configuration result = ConfigurationManager.OpenMappedExeConfiguration(aFileMap, ConfigurationUserLevel.None);
-			foreach(string sectionName in aSections)
+			lock(_syncRoot)
 			{
-				int key = sectionName.GetHashCode();
-				if(_maps.Contains(key) == false)
-					try
-					{
-						_maps.Add(key, result.GetSection(sectionName));
-					}
-					catch
-					{
-						if(!_SuppressSectionErrors)
-							throw;
-						return result;
-					}
+				_maps.Clear();
+				Configuration result = ConfigurationManager.OpenMappedExeConfiguration(aFileMap, ConfigurationUserLevel.None);
+				foreach(string sectionName in aSections)
+				{
+					int key = sectionName.GetHashCode();
+					if(_maps.Contains(key) == false)
+						try
+						{
+							_maps.Add(key, result.GetSection(sectionName));
+						}
+						catch
+						{
+							if(!_SuppressSectionErrors)
+								throw;
+							return result;
+						}
+				}
+				return result;
 			}
-			return result;
 		}
 
 		public static void SectionsCreatedEnsure(params string[] aSections)

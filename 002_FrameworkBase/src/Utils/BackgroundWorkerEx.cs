@@ -124,6 +124,7 @@ namespace FrameworkBase.Utils
       }
       finally
       {
+        this._backgroundThread = null; // the pool thread is no longer the worker's
         bool cancelled = e.Cancel || this._IsCancelling;
         if (!cancelled)
           this._Result = e.Result;
@@ -201,7 +202,8 @@ namespace FrameworkBase.Utils
     public void Abort()
     {
       this._IsCancelling = true;
-      this._backgroundThread.Abort();
+      if (this._backgroundThread != null)
+        this._backgroundThread.Abort();
     }
 
     /// <summary>
@@ -347,6 +349,7 @@ namespace FrameworkBase.Utils
         throw new ExceptionFramework("This method cannot be called while worker is running", ExceptionKind.ekDeveloper);
       this._IsWorkActivated = true;
       this._IsCancelling = false;
+      this._Exception = null;
       this._isWorkSuspended = false;
       AsyncOperationManager.SynchronizationContext = new System.Windows.Forms.WindowsFormsSynchronizationContext();
       this._asyncOperation = AsyncOperationManager.CreateOperation(null);

@@ -144,7 +144,7 @@ namespace FrameworkBase.Utils
 						switch (_OSVersionInfo.Version.Minor)
 						{
 							case 0: return OSVersionEx.Win95;
-							case 10: return _OSVersionInfo.Version.Revision.ToString().ToUpper() == "2222A" ? OSVersionEx.Win98SE : OSVersionEx.Win98;
+							case 10: return (_OSVersionInfo.Version.Build & 0xFFFF) == 2222 ? OSVersionEx.Win98SE : OSVersionEx.Win98;
 							case 90: return OSVersionEx.WinMe;
 						}
 						break;

@@ -386,7 +386,8 @@ namespace FrameworkBase.Utils
 		public static string IntArrayToCommaSeparatedString(int[] aArray)
 		{
 			StringBuilder result = new StringBuilder();
-			result.Append(aArray[0]);
+			if (aArray.Length > 0)
+				result.Append(aArray[0]);
 			for (int i = 1; i < aArray.Length; i++)
 			{
 				result.Append(",");
@@ -810,7 +811,7 @@ namespace FrameworkBase.Utils
                 delimeterInInd = aDS.IndexOf(aDelimiter, sectionBeginIndex);
                 if (delimeterInInd != -1)
                     foundSections++;
-                sectionBeginIndex = delimeterInInd + aDelimiter.Length;
+                sectionBeginIndex = delimeterInInd == -1 ? -1 : delimeterInInd + aDelimiter.Length;
             }
             if (aDS != string.Empty && sectionBeginIndex != -1)
             {
@@ -1012,7 +1013,8 @@ namespace FrameworkBase.Utils
             StringBuilder foo = new StringBuilder();
             for (int i = 0; i < aSA.Length; i++)
                 foo.Append(aSA[i] + aDelimiter);
-            foo.Remove(foo.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
+            if (foo.Length >= aDelimiter.Length)
+                foo.Remove(foo.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
             return foo.ToString();
         }
 

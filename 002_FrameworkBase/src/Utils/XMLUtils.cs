@@ -140,7 +140,11 @@ namespace FrameworkBase.Utils
 		public static void AttributeValueSet(XPathNodeIterator aIterator, string aName, ValueType aValue)
 		{
 			XPathNavigator nav = aIterator.Current;
-			nav.MoveToAttribute(aName, string.Empty);
+			if (!nav.MoveToAttribute(aName, string.Empty))
+			{
+				nav.CreateAttribute(string.Empty, aName, string.Empty, string.Empty);
+				nav.MoveToAttribute(aName, string.Empty);
+			}
 			nav.SetValue(StringUtils.ToStringInvariant(aValue));
 			nav.MoveToParent();
 
@@ -149,7 +153,11 @@ namespace FrameworkBase.Utils
 		public static void AttributeValueSet(XPathNodeIterator aIterator, string aName, string aValue)
 		{
 			XPathNavigator nav = aIterator.Current;
-			nav.MoveToAttribute(aName, string.Empty);
+			if (!nav.MoveToAttribute(aName, string.Empty))
+			{
+				nav.CreateAttribute(string.Empty, aName, string.Empty, string.Empty);
+				nav.MoveToAttribute(aName, string.Empty);
+			}
 			nav.SetValue(aValue == null ? string.Empty : aValue);
 			nav.MoveToParent();
 

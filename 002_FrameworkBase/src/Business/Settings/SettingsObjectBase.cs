@@ -61,7 +61,7 @@ namespace FrameworkBase.Business.Settings
 
         if (!ReferenceEquals(vDefaultValue, null))
         {
-          vProp.GetGetMethod().Invoke(this, null);
+          vProp.GetGetMethod(true).Invoke(this, null);
           _properties[vPropertyName.Name].Default = vDefaultValue.Value;
         }
       }
@@ -128,7 +128,11 @@ namespace FrameworkBase.Business.Settings
       }
 
       aReader.MoveToContent();
-      if (aReader.IsEmptyElement) return;
+      if (aReader.IsEmptyElement)
+      {
+        aReader.Read(); // /Settings
+        return;
+      }
 
       aReader.ReadStartElement(XmlAttributeName); // Settings
       while (aReader.IsStartElement())
@@ -233,7 +237,9 @@ namespace FrameworkBase.Business.Settings
 
     void IXmlSerializable.ReadXml(XmlReader aReader)
     {
+      aReader.ReadStartElement(); // the serializer's element around Settings
       LoadFromXmlReader(aReader);
+      aReader.ReadEndElement();
     }
 
     void IXmlSerializable.WriteXml(XmlWriter aWriter)

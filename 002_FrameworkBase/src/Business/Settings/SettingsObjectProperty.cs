@@ -183,7 +183,7 @@ namespace FrameworkBase.Business.Settings
       get
       {
         return !(!_isSet ||
-                 (_isInitialValueSet && _InitialValue.Equals(_CurrentValue)));
+                 (_isInitialValueSet && Equals(_InitialValue, _CurrentValue)));
       }
     }
 
@@ -224,7 +224,7 @@ namespace FrameworkBase.Business.Settings
           else
           {
             // A initial value is set but not the current - so see that the initial is different
-            if (InitialValue.Equals(value))
+            if (Equals(InitialValue, value))
               return; // Same as the Initial value so exit
           }
         // The value must be different - so update

@@ -339,7 +339,7 @@ namespace FrameworkBase.Utils.Test
             string[] name, value;
             StringUtils.NVDS_ToNamesAndValues(@"", @"", @"", out name, out value);
             Assert.IsTrue(name.Length == 1 && name[0] == @"");
-            Assert.IsTrue(value.Length == 1 && name[0] == @"");
+            Assert.IsTrue(value.Length == 1 && value[0] == @"");
             StringUtils.NVDS_ToNamesAndValues(@"n", @"", @"", out name, out value);
             Assert.IsTrue(name.Length == 1 && name[0] == @"n");
             Assert.IsTrue(value.Length == 1 && value[0] == @"");
@@ -580,7 +580,24 @@ namespace FrameworkBase.Utils.Test
                 s = StringUtils.DS_StringSectionTake("String1_|_String2_|_String3", "_|_", 2, ref tmpStr);
                 Assert.AreEqual(@"String1_|_String2", s);
                 Assert.AreEqual(@"String3", tmpStr);
+
+                s = StringUtils.DS_StringSectionTake("String1|String2|String3", "|", 5, ref tmpStr);
+                Assert.AreEqual(@"", tmpStr);
             }
+        }
+
+        [Test]
+        public void SA_ToDS_Test()
+        {
+            Assert.AreEqual(@"", StringUtils.SA_ToDS(new string[0], "|"));
+            Assert.AreEqual(@"a|b", StringUtils.SA_ToDS(new[] { "a", "b" }, "|"));
+        }
+
+        [Test]
+        public void IntArrayToCommaSeparatedString_Test()
+        {
+            Assert.AreEqual(@"", StringUtils.IntArrayToCommaSeparatedString(new int[0]));
+            Assert.AreEqual(@"1,2,3", StringUtils.IntArrayToCommaSeparatedString(new[] { 1, 2, 3 }));
         }
 
         [Test]

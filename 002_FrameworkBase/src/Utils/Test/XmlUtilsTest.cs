@@ -127,5 +127,19 @@ namespace FrameworkBase.Utils.Test
 			Assert.AreEqual("node1", XmlUtils.AttributeStringGet(iterator, "node1", "none"));
 			Assert.AreEqual("none", XmlUtils.AttributeStringGet(iterator, "owner", "none"));
 		}
+
+		[Test]
+		public void AttributeValueSet_Test()
+		{
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(@"<root><node1 node1=""node1"">text</node1></root>");
+			XPathNodeIterator iterator = document.CreateNavigator().Select("root/node1");
+			iterator.MoveNext();
+			XmlUtils.AttributeValueSet(iterator, "node1", "changed");
+			XmlUtils.AttributeValueSet(iterator, "owner", "anna");
+			XmlUtils.AttributeValueSet(iterator, "count", 5);
+			Assert.AreEqual("node1", iterator.Current.Name);
+			Assert.AreEqual(@"<node1 node1=""changed"" owner=""anna"" count=""5"">text</node1>", document.DocumentElement.InnerXml);
+		}
 	}
 }

@@ -29,6 +29,8 @@ namespace FrameworkBase.Utils.WindowsService
             [MarshalAs(UnmanagedType.LPTStr)] string displayName);
         [DllImport("advapi32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         static extern int QueryServiceConfig(IntPtr service, IntPtr queryServiceConfig, int bufferSize, ref int bytesNeeded);
+        [DllImport("advapi32.dll", SetLastError = true)]
+        static extern bool CloseServiceHandle(IntPtr handle);
 
         struct QueryServiceConfigStruct
         {
@@ -181,6 +183,7 @@ namespace FrameworkBase.Utils.WindowsService
                 {
                     if (applicationDomain != null) AppDomain.Unload(applicationDomain);
                 }
+                ServiceNamesUpdate(); // the installed services have changed
             }
 
             #endregion
@@ -206,9 +209,9 @@ namespace FrameworkBase.Utils.WindowsService
         private static ServiceInfo ServiceInfoGet(string aServiceName)
         {
             IntPtr scmHandle = OpenSCManager(".", null, (int)SCManagerAccess.GENERIC_ALL);
-            if (scmHandle.ToInt32() <= 0) throw new Win32Exception();
+            if (scmHandle == IntPtr.Zero) throw new Win32Exception();
             IntPtr serviceHandle = OpenService(scmHandle, aServiceName, (int)ServiceAccess.QUERY_CONFIG);
-            if (serviceHandle.ToInt32() <= 0)  throw new Exceptions.ExceptionFramework("Service is not found by name");
+            if (serviceHandle == IntPtr.Zero)  throw new Exceptions.ExceptionFramework("Service is not found by name");
 
             int bytesNeeded = 5;
 
@@ -251,6 +254,8 @@ namespace FrameworkBase.Utils.WindowsService
             finally
             {
                 Marshal.FreeCoTaskMem(priorConfig);
+                CloseServiceHandle(serviceHandle);
+                CloseServiceHandle(scmHandle);
             }
 
             return serviceInfo;
