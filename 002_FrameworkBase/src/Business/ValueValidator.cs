@@ -12,6 +12,7 @@ namespace FrameworkBase.Business
 {
 	internal static class ValueValidator
 	{
+		[ThreadStatic]
 		private static string _FieldCaption = null;
 
 		#region Private Methods

@@ -237,6 +237,8 @@ namespace FrameworkBase.Log
 							fsw.Write(buffer, i, cnt - i);
 						}
 					}
+					if (!first)
+						fsw.Write(header, 0, header.Length);
 				}
 				fsw.Write(footer, 0, footer.Length);
 			}

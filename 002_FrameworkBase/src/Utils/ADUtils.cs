@@ -53,7 +53,7 @@ namespace FrameworkBase.Utils
 
         private static string ADDomainNameGet(string aADPath)
         {
-            return aADPath.Substring(aADPath.IndexOf("DC"));
+            return aADPath.Substring(aADPath.IndexOf(",DC=", StringComparison.OrdinalIgnoreCase) + 1);
         }
 
         /// <summary>
@@ -73,10 +73,12 @@ namespace FrameworkBase.Utils
         /// </summary>
         /// <param name="aGroup">Группа.</param>
         /// <param name="aDomain">Домен.</param>
+        /// <param name="aGroupsVisited">Paths of the groups already read.</param>
         /// <returns>Список пользователей указанной группы.</returns>
-        private static List<string> GroupUsersGet(DirectoryEntry aGroup, string aDomain)
+        private static List<string> GroupUsersGet(DirectoryEntry aGroup, string aDomain, HashSet<string> aGroupsVisited)
         {
             var list = new List<string>();
+            aGroupsVisited.Add(aGroup.Path);
             foreach (string member in aGroup.Properties[PROPERTY_MEMBER])
             {
                 using (var memberEntry = new DirectoryEntry(LDAP_PROTOCOL + member))
@@ -88,9 +90,9 @@ namespace FrameworkBase.Utils
                         if (!list.Contains(name))
                             list.Add(name);
                     }
-                    else if (IsGroup(memberEntry))
+                    else if (IsGroup(memberEntry) && !aGroupsVisited.Contains(memberEntry.Path))
                     {
-                        var subList = GroupUsersGet(memberEntry, aDomain);
+                        var subList = GroupUsersGet(memberEntry, aDomain, aGroupsVisited);
                         foreach (string subMember in subList)
                             if (!list.Contains(subMember))
                                 list.Add(subMember);
@@ -318,7 +320,7 @@ namespace FrameworkBase.Utils
                 string groupTranslatedName = NameTranslate(aDomain, aGroupName);
                 string domain = ADDomainNameGet(groupTranslatedName);
                 using (var group = new DirectoryEntry(LDAP_PROTOCOL + groupTranslatedName))
-                    foreach (var user in GroupUsersGet(group, domain))
+                    foreach (var user in GroupUsersGet(group, domain, new HashSet<string>(StringComparer.OrdinalIgnoreCase)))
                         if (!list.Contains(user))
                             list.Add(user);
                 return list;

@@ -40,6 +40,8 @@ namespace FrameworkBase.Business.JobManager
           jobDescriptor.ExecutionThread.Abort();
           jobDescriptor.Status = JobLifeStatus.jlfAborted;
         }
+        else
+          ((Mutex)jobDescriptor.CompletionHandle).ReleaseMutex();
       }
     }
 
@@ -57,7 +59,8 @@ namespace FrameworkBase.Business.JobManager
       }
       if(aLifetimePolicy == JobLifetimePolicy.jlpSelfAbortable)
       {
-        _selfAbortableJobs.Add(jobDescriptor.ID, jobDescriptor);
+        lock(_selfAbortableJobs)
+          _selfAbortableJobs.Add(jobDescriptor.ID, jobDescriptor);
         Monitor.Add(jobDescriptor.StatusTokenGet());
       }
       return jobDescriptor.StatusTokenGet();
@@ -76,9 +79,11 @@ namespace FrameworkBase.Business.JobManager
     public void ResultClean(JobStatusToken aJobToken)
     {
       JobDescriptor jobDescriptor;
+      Monitor.Remove(aJobToken);
       lock(_jobs)
       {
-        jobDescriptor = _jobs[aJobToken.JobID];
+        if(!_jobs.TryGetValue(aJobToken.JobID, out jobDescriptor))
+          return;
         _jobs.Remove(aJobToken.JobID);
       }
       if(jobDescriptor.LifetimePolicy == JobLifetimePolicy.jlpSelfAbortable)
@@ -89,6 +94,7 @@ namespace FrameworkBase.Business.JobManager
     public override JobResult ResultGet(JobStatusToken aJobToken)
     {
       JobDescriptor jobDescriptor;
+      Monitor.Remove(aJobToken);
       lock(_jobs)
       {
         jobDescriptor = _jobs[aJobToken.JobID];
@@ -97,7 +103,6 @@ namespace FrameworkBase.Business.JobManager
         {
           lock(_selfAbortableJobs)
             _selfAbortableJobs.Remove(jobDescriptor.ID);
-          Monitor.Remove(jobDescriptor.StatusTokenGet());
         }
       }
       return jobDescriptor.ResultGet();
@@ -115,7 +120,9 @@ namespace FrameworkBase.Business.JobManager
 
     public override JobStatusToken TaskAdd(JobStatusToken aJobToken, TaskBase aTaskBase, TaskStatusParameterCollection aTaskStatusParameters)
     {
-      var jobDescriptor = _jobs[aJobToken.JobID];
+      JobDescriptor jobDescriptor;
+      lock(_jobs)
+        jobDescriptor = _jobs[aJobToken.JobID];
       jobDescriptor.TaskAdd(aTaskBase, aTaskStatusParameters);
       return jobDescriptor.StatusTokenGet();
     }
@@ -168,42 +175,49 @@ namespace FrameworkBase.Business.JobManager
         _ExecutionThread = Thread.CurrentThread;
         _CompletionHandle.WaitOne();
         Interlocked.Exchange(ref _started, JOB_STARTED);
-        while(_pendingTasks.Count > 0)
+        try
         {
-          _Status = JobLifeStatus.jlfExecuting;
-          switch(ActionRequest)
+          while(_pendingTasks.Count > 0)
           {
-            case JobActionRequest.jarContinue:
-              TaskResult taskResultLocal = new TaskResult();
-              TaskBase taskBase = _pendingTasks.Dequeue();
-              try
-              {
-                _executingTaskID = taskBase.ID;
-                taskResultLocal = taskBase.Execute(_jobParameters, _taskStatusParameters[taskBase.ID]);
-                _completedTasks++;
-                _percentCompleted = (_completedTasks + _failedTasks) * 100 / _totalTasks;
-              }
-              catch(Exception exception)
-              {
-                taskResultLocal = new TaskResult();
-                taskResultLocal.IsFailed = true;
-                taskResultLocal.InnerException = new Exceptions.ExceptionJobManager($"Exception while executing task: {taskBase.ID}", exception);
-                _failedTasks++;
-              }
-              finally
-              {
-                _taskResults.Add(taskBase.ID, taskResultLocal);
-              }
-              break;
-            case JobActionRequest.jarCancel:
-              _pendingTasks.Clear();
-              _Status = JobLifeStatus.jlfCanceled;
-              break;
+            _Status = JobLifeStatus.jlfExecuting;
+            switch(ActionRequest)
+            {
+              case JobActionRequest.jarContinue:
+                TaskResult taskResultLocal = new TaskResult();
+                TaskBase taskBase = _pendingTasks.Dequeue();
+                try
+                {
+                  _executingTaskID = taskBase.ID;
+                  taskResultLocal = taskBase.Execute(_jobParameters, _taskStatusParameters[taskBase.ID]);
+                  _completedTasks++;
+                  _percentCompleted = (_completedTasks + _failedTasks) * 100 / _totalTasks;
+                }
+                catch(Exception exception)
+                {
+                  taskResultLocal = new TaskResult();
+                  taskResultLocal.IsFailed = true;
+                  taskResultLocal.InnerException = new Exceptions.ExceptionJobManager($"Exception while executing task: {taskBase.ID}", exception);
+                  _failedTasks++;
+                }
+                finally
+                {
+                  _taskResults.Add(taskBase.ID, taskResultLocal);
+                }
+                break;
+              case JobActionRequest.jarCancel:
+                _pendingTasks.Clear();
+                _Status = JobLifeStatus.jlfCanceled;
+                break;
 
+            }
           }
+          if(_Status != JobLifeStatus.jlfCanceled)
+            _Status = JobLifeStatus.jlfComplete;
         }
-        _Status = JobLifeStatus.jlfComplete;
-        _CompletionHandle.ReleaseMutex();
+        finally
+        {
+          _CompletionHandle.ReleaseMutex();
+        }
         _monitor.ForCleaningRegister(StatusTokenGet());
       }
       public Guid ID => _ID;

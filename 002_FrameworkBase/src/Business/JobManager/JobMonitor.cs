@@ -44,7 +44,7 @@ namespace FrameworkBase.Business.JobManager
       WaitHandle waitHandleClean = new ManualResetEvent(false);
       ThreadPool.RegisterWaitForSingleObject(waitHandleClean,
           CleanMonitor,
-          null, _jobManager.CleanseInterval, true);
+          null, _jobManager.CleanseInterval * 1000, true);
     }
     #endregion
 
@@ -86,7 +86,9 @@ namespace FrameworkBase.Business.JobManager
 
     public void Ping(JobStatusToken aJobToken)
     {
-      _pingedJobs[aJobToken.JobID] = true;
+      lock (_syncRoot)
+        if (_pingedJobs.ContainsKey(aJobToken.JobID))
+          _pingedJobs[aJobToken.JobID] = true;
     }
 
 
@@ -95,10 +97,11 @@ namespace FrameworkBase.Business.JobManager
       lock (_syncRoot)
       {
         var toAbort = new Queue<System.Guid>();
-        foreach (System.Guid jobID in _pingedJobs.Keys)
+        foreach (System.Guid jobID in new List<System.Guid>(_pingedJobs.Keys))
         {
           if (!_pingedJobs[jobID])
             toAbort.Enqueue(jobID);
+          _pingedJobs[jobID] = false;
         }
         while (toAbort.Count > 0)
         {
@@ -121,6 +124,11 @@ namespace FrameworkBase.Business.JobManager
         {
           _jobManager.ResultClean(_jobsToCleaning.Dequeue());
         }
+
+        WaitHandle waitHandleClean = new ManualResetEvent(false);
+        ThreadPool.RegisterWaitForSingleObject(waitHandleClean,
+          CleanMonitor,
+          null, _jobManager.CleanseInterval * 1000, true);
       }
     }
 

@@ -12,6 +12,7 @@ namespace FrameworkBase.Mail.MAPI
         private const int NULL = 0;
         private const int SUCCESS_SUCCESS = 0;
         private const int MAPI_E_NOT_SUPPORTED = 26;
+        private const int MAPI_E_TOO_MANY_FILES = 9;
         private const int MAPI_LOGON_UI = 1;
         private const int MAPI_DIALOG = 8;
         private readonly string[] ERRORS = new string[]{"OK", "User abort", "General MAPI failure", "MAPI login failure", "Disk full", "Insufficient memory", "Access denied", "-unknown-", "Too many sessions", "Too many files were specified", "Too many recipients were specified", "A specified attachment was not found", "Attachment open failure", "Attachment write failure", "Unknown recipient", "Bad recipient type", "No messages", "Invalid message", "Text too large", "Invalid session", "Type not supported", "A recipient was specified ambiguously", "Message in use", "Network failure", "Invalid edit fields", "Invalid recipients", "Not supported" };
@@ -118,8 +119,17 @@ namespace FrameworkBase.Mail.MAPI
             mapiMSG.noteText = aBody;
             mapiMSG.recips = RecipientsGet(out mapiMSG.recipCount);
             mapiMSG.files = AttachmentsGet(out mapiMSG.fileCount);
-            _lastError = MAPISendMail(new IntPtr(NULL), new IntPtr(NULL), mapiMSG, aHow, NULL);
-            Cleanup(ref mapiMSG);
+            try
+            {
+                if (_attachments.Count > MAX_ATTACHMENTS)
+                    _lastError = MAPI_E_TOO_MANY_FILES;
+                else
+                    _lastError = MAPISendMail(new IntPtr(NULL), new IntPtr(NULL), mapiMSG, aHow, NULL);
+            }
+            finally
+            {
+                Cleanup(ref mapiMSG);
+            }
 
             return (_lastError <= SUCCESS_SUCCESS);
 

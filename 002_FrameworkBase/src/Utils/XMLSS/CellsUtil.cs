@@ -117,29 +117,29 @@ namespace FrameworkBase.Utils.XMLSS
 			}
 			strData.Append(SecurityElement.Escape(ccell.Data));
 			//Closing HTML
-			if(ccell.Italic)
-			{//check for Italic
-				strData.Append("</I>");
-			}
-			if(ccell.Bold)
-			{//check for Bold
-				strData.Append("</B>");
-			}
-			if(ccell.Underline)
-			{//check for Underline
-				strData.Append("</U>");
-			}
-			if(ccell.SubScript)
-			{//check for SubScript
-				strData.Append("</Sub>");
+			if(ccell.Strikethrough)
+			{//check for Strikethrough
+				strData.Append("</S>");
 			}
 			if(ccell.SuperScript)
 			{//check for SuperScript
 				strData.Append("</Sup>");
 			}
-			if(ccell.Strikethrough)
-			{//check for Strikethrough
-				strData.Append("</S>");
+			if(ccell.SubScript)
+			{//check for SubScript
+				strData.Append("</Sub>");
+			}
+			if(ccell.Underline)
+			{//check for Underline
+				strData.Append("</U>");
+			}
+			if(ccell.Bold)
+			{//check for Bold
+				strData.Append("</B>");
+			}
+			if(ccell.Italic)
+			{//check for Italic
+				strData.Append("</I>");
 			}
 			strData.Append("</Data>\r\n");
 
@@ -201,29 +201,29 @@ namespace FrameworkBase.Utils.XMLSS
 				}
 				strData.Append(SecurityElement.Escape(ccell.Comment));
 				//Closing HTML
-				if(ccell.Italic)
-				{//check for Italic
-					strData.Append("</I>");
-				}
-				if(ccell.Bold)
-				{//check for Bold
-					strData.Append("</B>");
-				}
-				if(ccell.Underline)
-				{//check for Underline
-					strData.Append("</U>");
-				}
-				if(ccell.SubScript)
-				{//check for SubScript
-					strData.Append("</Sub>");
+				if(ccell.Strikethrough)
+				{//check for Strikethrough
+					strData.Append("</S>");
 				}
 				if(ccell.SuperScript)
 				{//check for SuperScript
 					strData.Append("</Sup>");
 				}
-				if(ccell.Strikethrough)
-				{//check for Strikethrough
-					strData.Append("</S>");
+				if(ccell.SubScript)
+				{//check for SubScript
+					strData.Append("</Sub>");
+				}
+				if(ccell.Underline)
+				{//check for Underline
+					strData.Append("</U>");
+				}
+				if(ccell.Bold)
+				{//check for Bold
+					strData.Append("</B>");
+				}
+				if(ccell.Italic)
+				{//check for Italic
+					strData.Append("</I>");
 				}
 				strData.Append("</Data>\r\n");
 

@@ -60,7 +60,7 @@ namespace FrameworkBase.Utils.XMLSS
                     sFontUnderLine = "Double";
                     break;
                 case Style.nlUnderline.nlULSingleAccounting:
-                    sFontUnderLine = "ULSingleAccounting";
+                    sFontUnderLine = "SingleAccounting";
                     break;
                 case Style.nlUnderline.nlULDoubleAccounting:
                     sFontUnderLine = "DoubleAccounting";
@@ -83,7 +83,7 @@ namespace FrameworkBase.Utils.XMLSS
                     sVerticalAlign = "Subscript";
                     break;
                 case Style.nlVerticalAlign.nlVASuperscript:
-                    sVerticalAlign = "SuperScript";
+                    sVerticalAlign = "Superscript";
                     break;
             }
             return  " ss:VerticalAlign=\"" + sVerticalAlign + "\"";
@@ -347,7 +347,7 @@ namespace FrameworkBase.Utils.XMLSS
                     sPattern = "Gray0625";
                     break;
                 case Style.nlInteriorPattern.nlIPHorzStripe:
-                    sPattern = "HorxStripe";
+                    sPattern = "HorzStripe";
                     break;
                 case Style.nlInteriorPattern.nlIPVertStripe:
                     sPattern = "VertStripe";
@@ -394,7 +394,7 @@ namespace FrameworkBase.Utils.XMLSS
              sNumberFormat += ReadNumberFormat( ref mstyle);
              if ( StringComparator.Compare( mstyle.Number_Cust_Format,"",false) != 0)
              {
-                 sNumberFormat = sNumberFormat + " ss:Format=\"" + mstyle.Number_Cust_Format + "\"";
+                 sNumberFormat = sNumberFormat + " ss:Format=\"" + System.Security.SecurityElement.Escape(mstyle.Number_Cust_Format) + "\"";
              }
              return "      <NumberFormat " + sNumberFormat + " />";
          }
@@ -465,11 +465,11 @@ namespace FrameworkBase.Utils.XMLSS
              string sProtection = string.Empty;
              if (mstyle.Protection_Protected == true)
              {
-                 sProtection += " xProtected=\"1\"";
+                 sProtection += " ss:Protected=\"1\"";
              }
              if (mstyle.Protection_HideFormula == true)
              {
-                 sProtection += " xHideFormula=\"1\"";
+                 sProtection += " x:HideFormula=\"1\"";
              }           
              return "      <Protection " + sProtection +"/>";
          }

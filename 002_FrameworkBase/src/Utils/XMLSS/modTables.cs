@@ -15,7 +15,7 @@ namespace FrameworkBase.Utils.XMLSS
       }
       if (StringComparator.Compare(cCol.Caption, "", false) != 0)
       {
-        Result = Result + " ss:Caption=\"" + cCol.Caption + "\"";
+        Result = Result + " ss:Caption=\"" + System.Security.SecurityElement.Escape(cCol.Caption) + "\"";
       }
       if (cCol.Hidden)
       {
