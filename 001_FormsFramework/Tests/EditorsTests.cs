@@ -144,6 +144,14 @@ namespace FormsFramework.Tests
 				button.Color = Color.Red;
 				using (Bitmap image = Ui.Paint(button))
 					Assert.AreEqual(Color.Red.ToArgb(), image.GetPixel(30, 15).ToArgb());
+				using (Bitmap part = new Bitmap(60, 30))
+				using (Graphics graphics = Graphics.FromImage(part))
+				{
+					Rectangle clip = new Rectangle(30, 0, 30, 30);   // only the right half is repainted
+					graphics.SetClip(clip);
+					typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(button, new object[] { new PaintEventArgs(graphics, clip) });
+					Assert.AreEqual(Color.Red.ToArgb(), part.GetPixel(33, 15).ToArgb(), "a partial repaint keeps the swatch in its place");
+				}
 				Assert.AreEqual(string.Empty, button.Text);
 				form.Close();
 			}

@@ -115,7 +115,7 @@ namespace FormsFramework.Tests
 		}
 
 		[Test]
-		public void Cancel_TheDialogOpensOnTheCurrentFileAndCancelEmptiesTheText()
+		public void Cancel_TheDialogOpensOnTheCurrentFileAndCancelKeepsTheText()
 		{
 			string file = Path.Combine(_Folder, "report.txt");
 			File.WriteAllText(file, "x");
@@ -131,8 +131,8 @@ namespace FormsFramework.Tests
 				Browse(saver, dialog => { offered[1] = FileNameBox(dialog).Text; dialog.CancelButton.PerformClick(); });
 
 				CollectionAssert.AreEqual(new string[] { "report.txt", "report.txt" }, offered);
-				Assert.AreEqual(string.Empty, picker.Text);
-				Assert.AreEqual(string.Empty, saver.Text);
+				Assert.AreEqual(file, picker.Text);
+				Assert.AreEqual(file, saver.Text);
 				form.Close();
 			}
 		}

@@ -44,6 +44,10 @@ namespace FormsFramework.Tests
 				Ui.Click(selection, ">");
 				CollectionAssert.AreEqual(new string[] { "city", "phone" }, selection.SelectionGet());
 				Assert.IsTrue(selection.IsDirty);
+				Ui.Click(selection, ">");
+				all.SelectedIndex = 1;
+				Ui.Click(selection, ">");
+				CollectionAssert.AreEqual(new string[] { "city", "phone" }, selection.SelectionGet(), "a chosen item is not added twice");
 
 				chosen.SelectedIndex = 1;
 				Ui.Click(selection, "Up");
@@ -57,6 +61,9 @@ namespace FormsFramework.Tests
 
 				Ui.Click(selection, "<");
 				CollectionAssert.AreEqual(new string[] { "city" }, selection.SelectionGet());
+				chosen.SelectedIndex = -1;
+				Ui.Click(selection, "Down");
+				CollectionAssert.AreEqual(new string[] { "city" }, selection.SelectionGet(), "Down with no chosen item moves nothing");
 				Ui.Click(selection, ">>");
 				CollectionAssert.AreEqual(IDS, selection.SelectionGet());
 				Ui.Click(selection, "<<");
@@ -97,6 +104,7 @@ namespace FormsFramework.Tests
 			panel.Items.Add(new CheckButtonPanelItem("Day", 1, null));
 			panel.Items.Add(new CheckButtonPanelItem("Week", 7, null));
 			panel.Items.Add(new CheckButtonPanelItem("Month", 30, null, false));
+			panel.Items.Add(new CheckButtonPanelItem("Any", null, null));
 			panel.DataBind();
 			int changes = 0;
 			panel.EventSelectedItemChenged += delegate { changes++; };

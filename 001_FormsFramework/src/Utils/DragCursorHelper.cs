@@ -272,7 +272,8 @@ namespace FormsFramework.Utils
     {
       SizeF stringSize;
 
-      using (Graphics graph = Graphics.FromImage(aIcon))
+      using (var measure = new Bitmap(1, 1))
+      using (Graphics graph = Graphics.FromImage(measure))
         stringSize = graph.MeasureString(aText, FONT_TEXT);
 
       var imageSize = new Size(aIcon.Width + (int)System.Math.Ceiling((double)stringSize.Width), System.Math.Max(aIcon.Height, (int) System.Math.Ceiling((double) stringSize.Height)));
@@ -303,6 +304,9 @@ namespace FormsFramework.Utils
         {
           SizeF stringSize = imageGraph.MeasureString(aText, FONT_TEXT);
           var imageSize = new Size((int)System.Math.Ceiling((double)stringSize.Width), (int)System.Math.Ceiling((double)stringSize.Height));
+
+          if (imageSize.IsEmpty)
+            return;
 
           using (var image2 = new Bitmap(imageSize.Width, imageSize.Height))
           {

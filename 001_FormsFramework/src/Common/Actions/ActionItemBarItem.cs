@@ -53,9 +53,8 @@ namespace FormsFramework.Common.Actions
 			if (aDisposing)
 			{
 				BarEditItem lBarEditItem = BarItem as BarEditItem;
-				if (lBarEditItem == null)
-					BarItem.ItemClick -= new ItemClickEventHandler(ItemClick);
-				else
+				BarItem.ItemClick -= new ItemClickEventHandler(ItemClick);
+				if (lBarEditItem != null)
 					lBarEditItem.EditValueChanged -= new EventHandler(OnValueChanged);
 
 			}

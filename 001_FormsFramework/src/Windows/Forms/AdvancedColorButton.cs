@@ -26,7 +26,7 @@ namespace FormsFramework.Windows.Forms
         {
 	        base.OnPaint(aEventArgs);
 
-            Rectangle lRectangle = new Rectangle(aEventArgs.ClipRectangle.X + BORDER_SIZE, aEventArgs.ClipRectangle.Y + BORDER_SIZE, aEventArgs.ClipRectangle.Width - (2 * BORDER_SIZE + 1), aEventArgs.ClipRectangle.Height - (2 * BORDER_SIZE + 1));
+            Rectangle lRectangle = new Rectangle(ClientRectangle.X + BORDER_SIZE, ClientRectangle.Y + BORDER_SIZE, ClientRectangle.Width - (2 * BORDER_SIZE + 1), ClientRectangle.Height - (2 * BORDER_SIZE + 1));
             aEventArgs.Graphics.FillRectangle(_brush, lRectangle);
             aEventArgs.Graphics.DrawRectangle(_pen, lRectangle);
         }

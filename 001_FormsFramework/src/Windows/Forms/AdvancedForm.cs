@@ -554,6 +554,7 @@ namespace FormsFramework.Windows.Forms
                     {
                         if (aAbortOnCancel) r1.Abort();
                         else r1.Cancel();
+                        CursorRestore();
                         r1.ExceptionThrowIfAny();
 
                         return false;
@@ -610,6 +611,7 @@ namespace FormsFramework.Windows.Forms
                     {
                         if (aAbortOnCancel) r1.Abort();
                         else r1.Cancel();
+                        CursorRestore();
                         r1.ExceptionThrowIfAny();
 
                         return false;

@@ -41,6 +41,7 @@ namespace FormsFramework.Windows.Forms
 
     protected override void OnMouseDown(MouseEventArgs aEventArgs)
     {
+      base.OnMouseDown(aEventArgs);
       if (aEventArgs.Button == MouseButtons.Left
         && MouseButtons == MouseButtons.Left)
       {
@@ -67,6 +68,7 @@ namespace FormsFramework.Windows.Forms
 
     protected override void OnMouseMove(MouseEventArgs aEventArgs)
     {
+      base.OnMouseMove(aEventArgs);
       BringToFront(); // it is on top
       if (aEventArgs.Button == MouseButtons.Left)
       {

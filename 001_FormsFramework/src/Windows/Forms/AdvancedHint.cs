@@ -150,6 +150,7 @@ public partial class AdvancedHint : AdvancedUserControl
       {
         _timer.Dispose();
         if (_cachedBitmap != null) _cachedBitmap.Dispose();
+        if (_controlledControl != null) _controlledControl.SizeChanged -= ControlledControl_SizeChanged;
         _controlledControl = null;
       }
     }

@@ -135,7 +135,8 @@ namespace FormsFramework.Windows.Forms
                 Matrix lMatrix = aEventArgs.Graphics.Transform.Clone();
                 aEventArgs.Graphics.RotateTransform(-90);
                 aEventArgs.Graphics.TranslateTransform(0, Height, MatrixOrder.Append);
-                aEventArgs.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), 0, 0);
+                using (SolidBrush lBrush = new SolidBrush(ForeColor))
+                    aEventArgs.Graphics.DrawString(Text, Font, lBrush, 0, 0);
                 aEventArgs.Graphics.Transform = lMatrix;
             }
             else

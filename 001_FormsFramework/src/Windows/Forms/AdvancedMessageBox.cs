@@ -269,6 +269,8 @@ namespace FormsFramework.Windows.Forms
 				this.AcceptButton	= lButton1;
 			else
 				this.AcceptButton	= lButton2;
+			if (aDialogResult2 == DialogResult.Cancel)
+				this.CancelButton	= lButton2;
 
 			((Control) this.AcceptButton).Select();
 			return lMinWidth - SPACER_BUTTON_WIDTH;
@@ -321,6 +323,8 @@ namespace FormsFramework.Windows.Forms
 				this.AcceptButton	= lButton2;
 			else
 				this.AcceptButton	= lButton3;
+			if (aDialogResult3 == DialogResult.Cancel)
+				this.CancelButton	= lButton3;
 
 			((Control) this.AcceptButton).Select();
 			return lMinWidth - SPACER_BUTTON_WIDTH;

@@ -141,6 +141,7 @@ namespace FormsFramework.Windows.Forms
                             rWorker.Abort();
                         else
                             rWorker.Cancel();
+                        CursorRestore();
                         rWorker.ExceptionThrowIfAny();
                         return false;
                     }

@@ -317,7 +317,7 @@ namespace FormsFramework.Windows.Forms
         private void BtnDown_Click(object aSender, EventArgs aEventArgs)
         {
             int cSel = _lbSelected.SelectedIndex;
-            if( cSel+1 < _lbSelected.Items.Count )
+            if( cSel != -1 && cSel+1 < _lbSelected.Items.Count )
             {
                 object element = _lbSelected.SelectedItem;
                 _lbSelected.Items.RemoveAt(cSel);
@@ -345,7 +345,7 @@ namespace FormsFramework.Windows.Forms
 
         private void BtnSelectOne_Click(object aSender, EventArgs aEventArgs)
         {
-            if( _lbAll.SelectedItem != null )
+            if( _lbAll.SelectedItem != null && Array.IndexOf(SelectionGet(), ((PropertyListBoxItem)_lbAll.SelectedItem).ID) == -1 )
             {
                 _lbSelected.Items.Add(_lbAll.SelectedItem);
                 _IsDirty = true;

@@ -113,6 +113,7 @@ namespace FormsFramework.Windows.Forms
         int step = Convert.ToInt32((180.0 * this._rAngle) / 3.1415926535897931);
         int angleStep = (step / 5) * 5;
         if ((step % 5) > 2) angleStep += 5;
+        else if ((step % 5) < -2) angleStep -= 5;
         this._rAngle = (angleStep * 3.1415926535897931) / 180.0;
       }
       return this._rAngle != num;
@@ -138,7 +139,7 @@ namespace FormsFramework.Windows.Forms
     {
       base.OnMouseUp(aEventArgs);
       this._mouseDown = false;
-      if (this._Angle != this._AngleOld)
+      if (Convert.ToInt32(180.0 * this._rAngle / 3.1415926535897931) != this._AngleOld)
         this.EventAngleChangedRaise();
     }
 

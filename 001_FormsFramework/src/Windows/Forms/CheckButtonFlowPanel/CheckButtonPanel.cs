@@ -93,7 +93,7 @@ namespace FormsFramework.Windows.Forms.CheckButtonFlowPanel
       {
         foreach (CheckButton tControl in this.Controls)
         {
-          if (tControl.Tag.Equals(value))
+          if (object.Equals(tControl.Tag, value))
             tControl.Checked = true;
         }
         _SelectedValue = value;

@@ -56,10 +56,10 @@ namespace FormsFramework.Windows.Forms.Editors
 
                     //vykreslenie stringu
                     StringFormat lStringFormat = _control.Properties.Appearance.TextOptions.GetStringFormat();
-                    _control.MaskBox.Bounds.Offset(1, 0);
+                    Rectangle lBounds = _control.MaskBox.Bounds;
+                    lBounds.Offset(1, 0);
                     lGraphics.DrawString(Text, _control.Properties.Appearance.Font, new SolidBrush(this.ForeColor),
-                                         _control.MaskBox.Bounds, lStringFormat);
-                    _control.MaskBox.Bounds.Offset(-1, 0);
+                                         lBounds, lStringFormat);
 
                     //otocit o 270
                     using (Matrix lMatrix = new Matrix())

@@ -36,8 +36,8 @@ namespace FormsFramework.Windows.Forms.Editors {
 						_result += '\"';
 					} else _result = FileNames[0];
 				} else _result = FileName;
+				Text = _result;
 			}
-			Text = _result;
 		}
 
 		#endregion

@@ -20,7 +20,7 @@ namespace FormsFramework.Windows.Forms.Editors
     private Assembly _ResourceAssembly;
 
     private void BrowseClick(object aSender, ButtonPressedEventArgs aEventArgs) {
-      string result = string.Empty;
+      string result = Text;
 
       if (File.Exists(Text)) _dialog.FileName = Text;
       if (_dialog.ShowDialog() == DialogResult.OK) { result = FileName; }

@@ -132,7 +132,7 @@ namespace FormsFramework.Windows.Forms.Editors
 				while (lParamRes.Y != lParamReq.Y) 
 				{
 					if (lParamRes.Y > lParamReq.Y)
-						lParam.Y -= (lParamRes.Y - lParamReq.Y)/2 - 1;
+						lParam.Y -= (lParamRes.Y - lParamReq.Y)/2 + 1;
 					else if (lParamRes.Y < lParamReq.Y)
 						lParam.Y += (lParamReq.Y - lParamRes.Y)/2 + 1;
 

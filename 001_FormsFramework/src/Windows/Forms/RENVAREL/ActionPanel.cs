@@ -125,6 +125,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
 			_buttonDescriptions = null;
 			_pnlButtons.Controls.Clear();
 			_buttons.Clear();
+			_AcceptButton = _CancelButton = null;
 		}
 
 		private void Prepare()
@@ -133,8 +134,10 @@ namespace FormsFramework.Windows.Forms.RENVAREL
 
 			try
 			{
+				_Actions.Clear();
 				_pnlButtons.Controls.Clear();
 				_buttons.Clear();
+				_AcceptButton = _CancelButton = null;
 
 				ButtonsAdd();
 

@@ -57,7 +57,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
 		private void RenvarelGridDragDrop(object aSender, DragEventArgs aEventArgs)
 		{
 			OnEventDragDrop(((RENVARELDragDropObject)aEventArgs.Data.GetData(typeof(RENVARELDragDropObject))).DataPortableBusinessObject, (DataPortableBusinessObject)_renvarelView.GetRow(
-				         _renvarelView.CalcHitInfo(new Point(aEventArgs.X, aEventArgs.Y)).RowHandle));
+				         _renvarelView.CalcHitInfo(_renvarelGrid.PointToClient(new Point(aEventArgs.X, aEventArgs.Y))).RowHandle));
 		}//RenvarelGridDragDrop
 
 		/// <summary>

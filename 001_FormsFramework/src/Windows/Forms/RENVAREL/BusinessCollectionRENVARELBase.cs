@@ -141,9 +141,10 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
                     }
                 }
                 _CustomCommandImages = value;
-                foreach (Image image in _CustomCommandImages.Images) {
-                    _images.Images.Add(image);
-                }
+                if (_CustomCommandImages != null)
+                    foreach (Image image in _CustomCommandImages.Images) {
+                        _images.Images.Add(image);
+                    }
             }
         }
 

@@ -7,7 +7,7 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
     {
         #region Instances variables
 
-        private TreeRowMapItem _Root = new TreeRowMapItem();
+        private TreeRowMapItem _Root = new TreeRowMapItem { Expanded = true };
         #endregion Instances variables
 
         #region Instances properties

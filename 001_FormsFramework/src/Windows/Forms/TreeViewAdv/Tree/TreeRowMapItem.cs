@@ -157,13 +157,18 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
     {
       lock (this)
       {
+        TreeRowMapItem removed = Children[aChild];
         Children.RemoveAt(aChild);
         for (int i = aChild; i <= Children.Count - 1; i++)
           Children[i].Row--;
+        if (!Expanded)
+          return;
+        // the row of the child and, when it is expanded, the rows of its descendants
+        int rows = removed.Expanded ? removed.Count + 1 : 1;
         TreeRowMapItem current = this;
         do
         {
-          current.Count--;
+          current.Count -= rows;
           current = current.Parent;
         } while (current != null);
       }
