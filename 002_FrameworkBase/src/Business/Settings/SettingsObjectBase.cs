@@ -237,9 +237,11 @@ namespace FrameworkBase.Business.Settings
 
     void IXmlSerializable.ReadXml(XmlReader aReader)
     {
-      aReader.ReadStartElement(); // the serializer's element around Settings
+      // the serializer stands on its own element around Settings; a caller that read it stands on Settings
+      bool vWrapped = aReader.MoveToContent() == XmlNodeType.Element && aReader.LocalName != XmlAttributeName;
+      if (vWrapped) aReader.ReadStartElement();
       LoadFromXmlReader(aReader);
-      aReader.ReadEndElement();
+      if (vWrapped) aReader.ReadEndElement();
     }
 
     void IXmlSerializable.WriteXml(XmlWriter aWriter)
