@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Configuration;
+using System.Net;
 using System.Net.Configuration;
 using System.Reflection;
 using FormsFramework.Windows.Forms.Wizards;
@@ -115,7 +116,7 @@ namespace SmtpConfigurator
 			int port;
 			if (wrong != null)
 				ErrorAdd(key, "Error_Email", wrong);
-			else if (!int.TryParse(_Port, out port) || port < 1 || port > 65535)
+			else if (!int.TryParse(_Port, out port) || port < 1 || port > IPEndPoint.MaxPort)
 				ErrorAdd(key, "Error_Port", _Port);
 		}
 
