@@ -13,7 +13,7 @@ namespace FrameworkBase.Business
 
     public NonEditableBOBase(int aID) : base(aID)
     {
-      _isEdited = (ID == -1);
+      _isEdited = (ID == FrameworkBaseDefs.BO_NEW_ITEM_ID);
     }
     #region "IEditableObject"
 

@@ -81,7 +81,7 @@ namespace FrameworkBase.Business
 			}
 			if (aType.Equals(FrameworkBaseDefs.TYPE_INT))
 			{
-				return (int)aValue == int.MinValue;
+				return (int)aValue == FrameworkBaseDefs.BC_INT_PROPERTY_VALUE_NULL;
 			}
 			if (aType.Equals(FrameworkBaseDefs.TYPE_DECIMAL))
 			{
@@ -169,7 +169,7 @@ namespace FrameworkBase.Business
 				}
 				else if (aType.IsSubclassOf(FrameworkBaseDefs.TYPE_BUSINESS_OBJECT))
 				{
-					if (aValueIsEmptyStr || int.Parse(aValue.ToString()) == -2)
+					if (aValueIsEmptyStr || int.Parse(aValue.ToString()) == FrameworkBaseDefs.BO_EMPTY_ITEM_ID)
 					{
 						aValue = null;
 					}
@@ -180,11 +180,11 @@ namespace FrameworkBase.Business
 				}
 				else if (aType.Equals(FrameworkBaseDefs.TYPE_INT))
 				{
-					aValue = aValueIsEmptyStr ? int.MinValue : int.Parse(aValue.ToString());
+					aValue = aValueIsEmptyStr ? FrameworkBaseDefs.BC_INT_PROPERTY_VALUE_NULL : int.Parse(aValue.ToString());
 				}
 				else if (aType.Equals(FrameworkBaseDefs.TYPE_BYTE))
 				{
-					aValue = aValueIsEmptyStr ? (byte)0 : byte.Parse(aValue.ToString());
+					aValue = aValueIsEmptyStr ? FrameworkBaseDefs.BC_BYTE_PROPERTY_VALUE_NULL : byte.Parse(aValue.ToString());
 				}
 				else if (aType.Equals(FrameworkBaseDefs.TYPE_DECIMAL))
 				{

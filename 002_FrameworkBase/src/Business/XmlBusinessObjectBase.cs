@@ -132,7 +132,7 @@ namespace FrameworkBase.Business
 		/// XmlBusinessObjectBase constructor.
 		/// </summary>
 		public XmlBusinessObjectBase()
-			: this(-1) { }
+			: this(FrameworkBaseDefs.BO_NEW_ITEM_ID) { }
 
 		#endregion Constructors
 
@@ -250,7 +250,7 @@ namespace FrameworkBase.Business
 		/// </summary>
 		protected virtual int CurrentVersion
 		{
-			get { return 0; }
+			get { return FrameworkBaseDefs.XML_BO_VERSION_ZERO; }
 		}
 
 		#endregion

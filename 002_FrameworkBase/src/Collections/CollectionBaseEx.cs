@@ -113,7 +113,7 @@ namespace FrameworkBase.Collections {
     }
 
     protected virtual IDictionaryEnumerator EnumeratorGet() {
-      return (IDictionaryEnumerator) new EntriesEnumerator(this);
+      return new EntriesEnumerator(this);
     }
 
     protected void ItemInsert(Object aKey, Object aValue, Int32 aIndex) {

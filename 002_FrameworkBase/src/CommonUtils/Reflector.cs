@@ -18,8 +18,7 @@ namespace CommonUtils
         {
             bool currentAppendValue = ResourceUtils.WarningsAppend;
             ResourceUtils.WarningsAppend = false;
-            bool autonomicAppMode = false;
-            autonomicAppMode = true;
+            bool autonomicAppMode = true;
             string res = null;
             Attribute attr = PropertyAttributeGet(aPInfo, FrameworkBaseDefs.TYPE_CAPTION_RESOURCEID_ATTRIBUTE);
             if (attr != null)
@@ -253,7 +252,7 @@ namespace CommonUtils
             string xlsCaption;
             foreach (PropertyInfo p in aType.GetProperties())
                 if (XlsCaptionsTryGet(p, out xlsCaption, out index))
-                    result.Add(index++, new XlsColumnInfo(p.Name, xlsCaption, p.PropertyType));
+                    result.Add(index, new XlsColumnInfo(p.Name, xlsCaption, p.PropertyType));
             return result;
         }
 

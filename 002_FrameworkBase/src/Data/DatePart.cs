@@ -106,7 +106,7 @@ namespace FrameworkBase.Data
 		{
 			get
 			{
-				return 10;
+				return FrameworkBaseDefs.DATE_PART_DATE_MAX_LENGTH;
 			}
 		}
 

@@ -33,16 +33,16 @@ namespace FrameworkBase.Data {
 				using (ZipOutputStream zipOutStream = new ZipOutputStream(ms)) {
 					//disable dispose;
 					zipOutStream.IsStreamOwner = false;
-					Crc32 crc32Dispose = new Crc32();
+					Crc32 crc32 = new Crc32();
 					zipOutStream.SetLevel(aLevel);
 					//add stream to zip
 					byte[] buffer = aStream.ToArray();
-					crc32Dispose.Reset();
-					crc32Dispose.Update(buffer);
+					crc32.Reset();
+					crc32.Update(buffer);
 					ZipEntry entry = new ZipEntry("Data");
 					entry.DateTime = DateTime.Now;
 					entry.Size = aStream.Length;
-					entry.Crc = crc32Dispose.Value;
+					entry.Crc = crc32.Value;
 					zipOutStream.PutNextEntry(entry);
 					zipOutStream.Write(buffer, 0, buffer.Length);
 					//close zipping stream
@@ -147,8 +147,7 @@ namespace FrameworkBase.Data {
 
 		void IXmlSerializable.WriteXml(XmlWriter aWriter) {
 			aWriter.WriteStartElement("data");
-			string text = Convert.ToBase64String(((IByteArrayPortableObject) this).ByteArraySave());
-			aWriter.WriteString(text);
+			aWriter.WriteString(Convert.ToBase64String(((IByteArrayPortableObject) this).ByteArraySave()));
 			aWriter.WriteEndElement();
 		}
 	}

@@ -221,14 +221,14 @@ namespace FrameworkBase.Log
 				using (FileStream fsr = new FileStream(aSourceLogFile, FileMode.Open))
 				{
 					// insert the root element before the first record
-					bool first = false;
+					bool headerWritten = false;
 					while ((cnt = fsr.Read(buffer, 0, buffer.Length)) > 0)
 					{
-						if (first)
+						if (headerWritten)
 							fsw.Write(buffer, 0, cnt);
 						else
 						{
-							first = true;
+							headerWritten = true;
 							int i = 0;
 							while (buffer[i] != 0x3c)
 								++i;
@@ -237,7 +237,7 @@ namespace FrameworkBase.Log
 							fsw.Write(buffer, i, cnt - i);
 						}
 					}
-					if (!first)
+					if (!headerWritten)
 						fsw.Write(header, 0, header.Length);
 				}
 				fsw.Write(footer, 0, footer.Length);

@@ -16,7 +16,6 @@ namespace FrameworkBase.Mail
 
         static EmailNotificationBase()
         {
-            _emailNotificationFrom = String.Empty;
             _templateFileName = System.Configuration.ConfigurationManager.AppSettings["EmailTemplatePath"];
             _emailNotificationFrom = System.Configuration.ConfigurationManager.AppSettings["EmailNotificationFrom"];
         }

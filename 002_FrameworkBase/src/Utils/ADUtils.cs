@@ -118,9 +118,6 @@ namespace FrameworkBase.Utils
                         
                         if (!list.Contains(name))
                             list.Add(name);
-
-                        if (!list.Contains(name))
-                            list.Add(name);
                     }
                 }
             }

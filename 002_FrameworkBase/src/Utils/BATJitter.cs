@@ -31,7 +31,7 @@ namespace FrameworkBase.Utils
 			"FrameworkBase.XmlSerializers.dll",
 			"OlapFramework.XmlSerializers.dll",
 			"LZMALib.dll",
-			"ZipLib.dll",
+			"ICSharpCode.SharpZipLib.dll",
 			"DevExpress.Charts.v8.2.Core.dll",
 			"DevExpress.Data.v8.2.dll",
 			"DevExpress.Utils.v8.2.dll",

@@ -278,7 +278,7 @@ namespace FrameworkBase.Utils
       bool lockTaken = false;
       try
       {
-        lockTaken = aTimeSpan.HasValue ? Monitor.TryEnter(this._SyncRootThreadFinished, aTimeSpan.Value) : Monitor.TryEnter(this._SyncRootThreadFinished, -1);
+        lockTaken = aTimeSpan.HasValue ? Monitor.TryEnter(this._SyncRootThreadFinished, aTimeSpan.Value) : Monitor.TryEnter(this._SyncRootThreadFinished, Timeout.Infinite);
       }
       finally
       {

@@ -90,7 +90,7 @@ namespace FrameworkBase.Utils
 		{
 			StringBuilder _pszPath = new StringBuilder(260);
 
-			int _iResult = (int)Win32Utils.SHGetFolderPath(IntPtr.Zero, (int)aCSIDL, IntPtr.Zero, 0, _pszPath);
+			int _iResult = Win32Utils.SHGetFolderPath(IntPtr.Zero, (int)aCSIDL, IntPtr.Zero, 0, _pszPath);
 			if (_iResult != 0)
 			{
 				Tracer.Write(System.Diagnostics.TraceLevel.Warning, "EnvironmentEx.FolderPathGet", "Cannot get folder path from 'SHGetFolderPath'");

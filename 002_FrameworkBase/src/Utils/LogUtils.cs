@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 using FrameworkBase.Log;
 

@@ -49,8 +49,7 @@ namespace FrameworkBase.Utils
                         _resourceManagers.Add(wKey, rm);
                     }
 
-                    String wResult = string.Empty;
-                    wResult = rm.GetString(aResourceID, aCultureInfo);
+                    String wResult = rm.GetString(aResourceID, aCultureInfo);
                     if (WarningsAppend)
                     {
                         if (wResult == null) return notFoundString + aResourceID;

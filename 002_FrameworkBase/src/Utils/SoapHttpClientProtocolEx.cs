@@ -81,7 +81,7 @@ namespace FrameworkBase.Utils
 		/// <returns></returns>
 		protected new object[] Invoke(string aMethodName, object[] aParamters)
 		{
-			Tracer.Write(System.Diagnostics.TraceLevel.Info, $"SoapHttpClientProtocolEx.Invoke.label.1", $"Invoking WebMethod '{aMethodName}'");
+			Tracer.Write(System.Diagnostics.TraceLevel.Info, "SoapHttpClientProtocolEx.Invoke.label.1", $"Invoking WebMethod '{aMethodName}'");
 			int retryCount = 0;
 			object[] result = null;
 			do
@@ -115,7 +115,7 @@ namespace FrameworkBase.Utils
 				}
 				catch(System.InvalidOperationException exception)
 				{
-					Tracer.WriteError($"SoapHttpClientProtocolEx.Invoke.catch.1", exception);
+					Tracer.WriteError("SoapHttpClientProtocolEx.Invoke.catch.1", exception);
 					string requestAndResponseInfo = HeadersToString(_requests[Thread.CurrentThread] as WebRequest, null);
 
 					if(!(exception is WebException)

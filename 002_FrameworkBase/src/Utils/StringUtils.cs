@@ -107,12 +107,12 @@ namespace FrameworkBase.Utils
 
 		public static string EdgeWildcardsRemove(string aString)
 		{
-			string foo = aString;
-			if(foo.StartsWith(WILDCARD))
-				foo = foo.Substring(1, foo.Length - 1);
-			if(foo.EndsWith(WILDCARD))
-				foo = foo.Substring(0, foo.Length - 1);
-			return foo;
+			string result = aString;
+			if(result.StartsWith(WILDCARD))
+				result = result.Substring(1, result.Length - 1);
+			if(result.EndsWith(WILDCARD))
+				result = result.Substring(0, result.Length - 1);
+			return result;
 		}
 		/// <summary>
 		/// Gets a substring of the char[] array starting from aStartIndex and having length aLength
@@ -215,16 +215,16 @@ namespace FrameworkBase.Utils
 		/// <remarks>Refining contains removing spaces at begin end and adding '\' (if aAppendSlash is true) at the end of the path</remarks>
 		public static string DirectoryPathRefine(string aPath, bool aAppendSlash)
 		{
-			string foo = aPath.Trim();
-			if (foo.EndsWith("\\"))
+			string path = aPath.Trim();
+			if (path.EndsWith("\\"))
 				if (aAppendSlash)
-					return foo;
+					return path;
 				else
-					return foo.Remove(foo.Length - 1);
+					return path.Remove(path.Length - 1);
 			else if (aAppendSlash)
-				return foo + '\\';
+				return path + '\\';
 			else
-				return foo;
+				return path;
 		}
 
 		/// <summary>
@@ -237,10 +237,10 @@ namespace FrameworkBase.Utils
 		{
 			if (string.IsNullOrEmpty(aStr))
 				return aStr;
-			StringBuilder foo = new StringBuilder(aStr.Length * aCount);
+			StringBuilder result = new StringBuilder(aStr.Length * aCount);
 			for (int i = 0; i < aCount; i++)
-				foo.Append(aStr);
-			return foo.ToString();
+				result.Append(aStr);
+			return result.ToString();
 		}
 
 		/// <summary>
@@ -264,9 +264,9 @@ namespace FrameworkBase.Utils
 		{
 			if (!aType.IsEnum)
 				throw new ExceptionFrameworkArgument("Argument aType is a " + aType.FullName + " type, but should be an enum type.", ExceptionKind.ekDeveloper);
-			string foo = aType.Name;
+			string typeName = aType.Name;
 			StringBuilder result = new StringBuilder();
-			foreach (char c in foo.ToCharArray())
+			foreach (char c in typeName.ToCharArray())
 				if (char.IsUpper(c))
 					result.Append(c);
 			return result.ToString().ToLower();
@@ -317,8 +317,8 @@ namespace FrameworkBase.Utils
         {
             if (aEmails == null)
                 return false;
-            string[] foo = aEmails.Split(new Char[] {';'});
-            foreach (string email in foo)
+            string[] emails = aEmails.Split(new Char[] {';'});
+            foreach (string email in emails)
                 if (!RegExpValidation(REG_EXP_EMAIL, email))
                     return false;
             return true;
@@ -692,13 +692,13 @@ namespace FrameworkBase.Utils
         public static string MailToLinkEncode(string aInput) {
             if (String.IsNullOrEmpty(aInput))
                 return null;
-            StringBuilder foo = new StringBuilder();
-            foreach (char bar in aInput.ToCharArray())
-                if (char.IsLetterOrDigit(bar))
-                    foo.Append(bar);
+            StringBuilder result = new StringBuilder();
+            foreach (char c in aInput.ToCharArray())
+                if (char.IsLetterOrDigit(c))
+                    result.Append(c);
                 else
-                    foo.Append(string.Format("%{0}", ((int)bar).ToString("X2")));
-            return foo.ToString();
+                    result.Append(string.Format("%{0}", ((int)c).ToString("X2")));
+            return result.ToString();
         }
 
         /// <summary>
@@ -750,14 +750,14 @@ namespace FrameworkBase.Utils
             }
             if (splittedStrings.Count == 0)//no delimiter inside the string
             {
-                string[] foo = new string[1];
-                foo[0] = aDS;
-                return foo;
+                string[] single = new string[1];
+                single[0] = aDS;
+                return single;
             }
             splittedStrings.Add(aDS.Substring(prevDelimiterEndInd + aDelimiter.Length, aDS.Length - aDelimiter.Length - prevDelimiterEndInd));
-            string[] foo2 = new string[splittedStrings.Count];
-            splittedStrings.CopyTo(foo2);
-            return foo2;
+            string[] result = new string[splittedStrings.Count];
+            splittedStrings.CopyTo(result);
+            return result;
         }
 
         /// <summary>
@@ -835,9 +835,9 @@ namespace FrameworkBase.Utils
 
         public static List<string> DS_WithDelimeterReplacementToList(string aDS, string aDelimeter, string aDelimeterReplacement)
 		{
-			string foo = aDS.Replace(aDelimeterReplacement, WILDCARD_TEMP_REPLACEMENT);
+			string escaped = aDS.Replace(aDelimeterReplacement, WILDCARD_TEMP_REPLACEMENT);
 
-			string[] sections = foo.Split(new string[] { aDelimeter },StringSplitOptions.RemoveEmptyEntries);
+			string[] sections = escaped.Split(new string[] { aDelimeter },StringSplitOptions.RemoveEmptyEntries);
 			List<string> strings = new List<string>();
 			foreach(string s in sections)
 				strings.Add(s.Replace(WILDCARD_TEMP_REPLACEMENT, aDelimeter));
@@ -1010,12 +1010,12 @@ namespace FrameworkBase.Utils
         /// <returns></returns>
         public static string SA_ToDS(string[] aSA, string aDelimiter)
         {
-            StringBuilder foo = new StringBuilder();
+            StringBuilder result = new StringBuilder();
             for (int i = 0; i < aSA.Length; i++)
-                foo.Append(aSA[i] + aDelimiter);
-            if (foo.Length >= aDelimiter.Length)
-                foo.Remove(foo.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
-            return foo.ToString();
+                result.Append(aSA[i] + aDelimiter);
+            if (result.Length >= aDelimiter.Length)
+                result.Remove(result.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
+            return result.ToString();
         }
 
         /// <summary>
@@ -1028,12 +1028,12 @@ namespace FrameworkBase.Utils
         {
         	if (aEnumerable == null)
 				return null;
-            StringBuilder foo = new StringBuilder();
+            StringBuilder result = new StringBuilder();
             foreach (string str in aEnumerable)
-                foo.Append(str + aDelimiter);
-            if (foo.Length >= aDelimiter.Length)
-            	foo.Remove(foo.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
-            return foo.ToString();
+                result.Append(str + aDelimiter);
+            if (result.Length >= aDelimiter.Length)
+            	result.Remove(result.Length - aDelimiter.Length, aDelimiter.Length);// remove last EOL
+            return result.ToString();
         }
 
     	/// <summary>
@@ -1045,11 +1045,11 @@ namespace FrameworkBase.Utils
         {
         	if (aStringEnumerable == null)
         		return null;
-            List<string> foo = new List<string>();
-            IEnumerator bar = aStringEnumerable.GetEnumerator();
-            while (bar.MoveNext())
-            	foo.Add(bar.Current as string);
-            return foo.ToArray();
+            List<string> list = new List<string>();
+            IEnumerator enumerator = aStringEnumerable.GetEnumerator();
+            while (enumerator.MoveNext())
+            	list.Add(enumerator.Current as string);
+            return list.ToArray();
         }
 
         public static void NVSA_Check(string[] aNVSA)
@@ -1065,12 +1065,12 @@ namespace FrameworkBase.Utils
 		
 		public static string FileNameEncode(string aFileName)
 	    {
-	        StringBuilder foo = new StringBuilder(aFileName);
+	        StringBuilder result = new StringBuilder(aFileName);
 	        for (int i = 0; i < aFileName.Length; i++)
-				if (foo[i] == '\\' || foo[i] == '/' || foo[i] == ':' || foo[i] == '*' || foo[i] == '?'
-					 || foo[i] == '"' || foo[i] == '<' || foo[i] == '>' || foo[i] == '|')
-					foo[i] = '_';
-			return foo.ToString();
+				if (result[i] == '\\' || result[i] == '/' || result[i] == ':' || result[i] == '*' || result[i] == '?'
+					 || result[i] == '"' || result[i] == '<' || result[i] == '>' || result[i] == '|')
+					result[i] = '_';
+			return result.ToString();
 	    }
         #endregion
 
@@ -1249,8 +1249,7 @@ namespace FrameworkBase.Utils
 		public static bool RegExpValidation(string aRegExp, string aValue)
 		{
 			aValue = aValue.Trim();
-			Regex foo = new Regex(aRegExp);
-			return foo.IsMatch(aValue);
+			return new Regex(aRegExp).IsMatch(aValue);
 		}
 
 		/// <summary>

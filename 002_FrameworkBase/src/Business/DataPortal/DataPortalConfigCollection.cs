@@ -25,7 +25,7 @@ namespace FrameworkBase.Business.DataPortal
 		/// <returns>element key</returns>
 		protected override object GetElementKey(ConfigurationElement aElement)
 		{
-			return ((DataPortalDescription)(object)aElement).ID;
+			return ((DataPortalDescription)aElement).ID;
 		}
 	}
 }

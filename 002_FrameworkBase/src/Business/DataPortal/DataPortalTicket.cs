@@ -41,11 +41,11 @@ namespace FrameworkBase.Business.DataPortal
             algorithm.Key = key;
             algorithm.IV = key;
 
-            using (MemoryStream result = new MemoryStream(aData, 0, aData.Length, false))
+            using (MemoryStream dataStream = new MemoryStream(aData, 0, aData.Length, false))
             {
                 using (ICryptoTransform decryptor = algorithm.CreateDecryptor())
                 {
-                    using (CryptoStream stream = new CryptoStream(result, decryptor, CryptoStreamMode.Read))
+                    using (CryptoStream stream = new CryptoStream(dataStream, decryptor, CryptoStreamMode.Read))
                     {
                         using (BinaryReader reader = new BinaryReader(stream))
                         {
@@ -74,18 +74,18 @@ namespace FrameworkBase.Business.DataPortal
             algorithm.Key = key;
             algorithm.IV = key;
 
-            using (MemoryStream aStream = new MemoryStream())
+            using (MemoryStream encryptedStream = new MemoryStream())
             {
                 using (ICryptoTransform encryptor = algorithm.CreateEncryptor())
                 {
-                    using (CryptoStream encStream = new CryptoStream(aStream, encryptor, CryptoStreamMode.Write))
+                    using (CryptoStream encStream = new CryptoStream(encryptedStream, encryptor, CryptoStreamMode.Write))
                     {
                         encStream.Write(data, 0, data.Length);
                         encStream.FlushFinalBlock();
                     }
                 }
 
-                return aStream.ToArray();
+                return encryptedStream.ToArray();
             }
         }
         /// <summary>

@@ -183,25 +183,25 @@ namespace FrameworkBase.Business.JobManager
             switch(ActionRequest)
             {
               case JobActionRequest.jarContinue:
-                TaskResult taskResultLocal = new TaskResult();
+                TaskResult taskResult = new TaskResult();
                 TaskBase taskBase = _pendingTasks.Dequeue();
                 try
                 {
                   _executingTaskID = taskBase.ID;
-                  taskResultLocal = taskBase.Execute(_jobParameters, _taskStatusParameters[taskBase.ID]);
+                  taskResult = taskBase.Execute(_jobParameters, _taskStatusParameters[taskBase.ID]);
                   _completedTasks++;
                   _percentCompleted = (_completedTasks + _failedTasks) * 100 / _totalTasks;
                 }
                 catch(Exception exception)
                 {
-                  taskResultLocal = new TaskResult();
-                  taskResultLocal.IsFailed = true;
-                  taskResultLocal.InnerException = new Exceptions.ExceptionJobManager($"Exception while executing task: {taskBase.ID}", exception);
+                  taskResult = new TaskResult();
+                  taskResult.IsFailed = true;
+                  taskResult.InnerException = new Exceptions.ExceptionJobManager($"Exception while executing task: {taskBase.ID}", exception);
                   _failedTasks++;
                 }
                 finally
                 {
-                  _taskResults.Add(taskBase.ID, taskResultLocal);
+                  _taskResults.Add(taskBase.ID, taskResult);
                 }
                 break;
               case JobActionRequest.jarCancel:
@@ -230,9 +230,8 @@ namespace FrameworkBase.Business.JobManager
       }
       public JobStatusToken StatusTokenGet()
       {
-        var tokenLocal = new JobStatusToken(_ID, _Status, _totalTasks, _executingTaskID,
+        return new JobStatusToken(_ID, _Status, _totalTasks, _executingTaskID,
           _completedTasks, _percentCompleted, _failedTasks, _taskStatusParameters);
-        return tokenLocal;
       }
       public JobLifeStatus Status
       {

@@ -123,8 +123,7 @@ namespace FrameworkBase.Business.Settings
     {
       foreach (IProperty vProp in _properties.Values)
       {
-        IProperty vProperty = vProp;
-        vProperty.Clear();
+        vProp.Clear();
       }
 
       aReader.MoveToContent();

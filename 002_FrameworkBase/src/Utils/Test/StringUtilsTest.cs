@@ -607,9 +607,7 @@ namespace FrameworkBase.Utils.Test
             Assert.AreEqual(@"D:\\Temp\\nrev", StringUtils.JSStringEncode(@"D:\Temp\nrev"));
             Assert.AreEqual(@"\\Hello\'\r\nWorld\x3C/", StringUtils.JSStringEncode("\\Hello'\r\nWorld</"));
             Assert.AreEqual("alskj24h\t]AKSCN73\\x22(#*|~!@#)(#%?>>??<\\x3C/>d aqswf", StringUtils.JSStringEncode("alskj24h\t]AKSCN73\"(#*|~!@#)(#%?>>??<</>d aqswf"));
-            Assert.AreEqual("alskj24h\t]AKSCN73\\x22(#*|~!@#)(#%?>>??<\\x3C/>d aqswf", StringUtils.JSStringEncode("alskj24h\t]AKSCN73\"(#*|~!@#)(#%?>>??<</>d aqswf"));
             Assert.AreEqual(@"test", StringUtils.JSStringDecode(StringUtils.JSStringEncode("test")));
-            Assert.AreEqual("\r", StringUtils.JSStringDecode(StringUtils.JSStringEncode("\r")));
             Assert.AreEqual("\r", StringUtils.JSStringDecode(StringUtils.JSStringEncode("\r")));
             Assert.AreEqual("\r\n", StringUtils.JSStringDecode(StringUtils.JSStringEncode("\r\n")));
             Assert.AreEqual(">\t\r\n\n\\'e>/\"st", StringUtils.JSStringDecode(StringUtils.JSStringEncode(">\t\r\n\n\\'e>/\"st")));

@@ -7,7 +7,7 @@ namespace FrameworkBase.Utils.XMLSS
 	{
 		public Border Add (Border Value)
 		{
-			InnerList.Add ( (object)Value);
+			InnerList.Add ( Value);
 			return Value;
 		}
 		public Border Item ( Border cBorder )
@@ -21,14 +21,14 @@ namespace FrameworkBase.Utils.XMLSS
 		}
 		public void Remove ( Border cBorder ) 
 		{
-		   InnerList.Remove ( (object)cBorder);
+		   InnerList.Remove ( cBorder);
 		}
 		public void Remove ( int Index)
 		{
 			Border cBorder = (Border)InnerList[Index] ;
 			if (cBorder != null) 
 			{
-				InnerList.Remove ( (object)cBorder);
+				InnerList.Remove ( cBorder);
 			}
 		}
 	}

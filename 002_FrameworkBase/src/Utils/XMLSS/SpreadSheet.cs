@@ -162,8 +162,6 @@ namespace FrameworkBase.Utils.XMLSS
 
         private string GetValue(DataRow DR, string Fieldname, [Optional]nlDataType FieldType)
         {
-            string Value;
-
             if (DR[Fieldname] == System.DBNull.Value)
             {
                 if (FieldType == nlDataType.nlDate)
@@ -186,8 +184,7 @@ namespace FrameworkBase.Utils.XMLSS
             }
             else
             {
-                Value = DR[Fieldname].ToString();
-                return Value;
+                return DR[Fieldname].ToString();
             }
         }
 
@@ -216,16 +213,16 @@ namespace FrameworkBase.Utils.XMLSS
             writer.Close();
         }
 
-        public void WriteToStream(StreamWriter writer1)
+        public void WriteToStream(StreamWriter writer)
         {
-            writer1.WriteLine(ModDocCreate.FirstLine());
-            writer1.Write(ModDocCreate.WorkBookHeader());
-            writer1.Write(ModDocCreate.DocumentProperties());
-            writer1.Write(ModDocCreate.ExcelWorkBook(ref bProtectStructure, ref bProtectWindows));
-            modStyles.WriteStyles(ref writer1, ref mStyles);
-            modWorksheet.WriteWorkSheets(ref writer1, ref mWorkSheets);
-            writer1.WriteLine("</Workbook>");
-            writer1.Close();
+            writer.WriteLine(ModDocCreate.FirstLine());
+            writer.Write(ModDocCreate.WorkBookHeader());
+            writer.Write(ModDocCreate.DocumentProperties());
+            writer.Write(ModDocCreate.ExcelWorkBook(ref bProtectStructure, ref bProtectWindows));
+            modStyles.WriteStyles(ref writer, ref mStyles);
+            modWorksheet.WriteWorkSheets(ref writer, ref mWorkSheets);
+            writer.WriteLine("</Workbook>");
+            writer.Close();
         }
     }
 }

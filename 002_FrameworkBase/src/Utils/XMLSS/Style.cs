@@ -102,7 +102,7 @@ namespace FrameworkBase.Utils.XMLSS
 		{
 			get
 			{
-				return mAlignmentHorizontal;;
+				return mAlignmentHorizontal;
 			}
 			set
 			{

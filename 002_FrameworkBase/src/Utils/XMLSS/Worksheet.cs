@@ -16,12 +16,12 @@ namespace FrameworkBase.Utils.XMLSS
 			this.bCenterVertical  = false;
 			this.dPageMargin_Top  = (double)1;
 			this.dPageMargin_Bottom = (double) 1;
-			this.dPageMargin_Left = (double)0.75;
-			this.dPageMargin_Right = (double)0.75;
+			this.dPageMargin_Left = 0.75;
+			this.dPageMargin_Right = 0.75;
 			this.sHeader_Text = "";
 			this.sFooter_Text = "";
-			this.dHeader_Margin = (double)0.5;
-			this.dFooter_Margin = (double)0.5;
+			this.dHeader_Margin = 0.5;
+			this.dFooter_Margin = 0.5;
 	
 			this.dPage_Zoom = (double)65;
 			this.dPage_Horizontal_Resolution = (double)600;

@@ -135,7 +135,6 @@ namespace FrameworkBase.Utils.XMLSS
         static string BorderPosition(ref Border bord)
         {
             string sPosition =  String.Empty;
-            sPosition = string.Empty;
             switch (  bord.Position )
             {
                 case  nlBorderPosition.nlBordLeft:
