@@ -133,11 +133,11 @@ namespace DevExpress.XtraEditors
 		protected override void OnCheckedChanged(EventArgs aEventArgs)
 		{
 			if (Checked && _GroupIndex >= 0 && Parent != null)
-				foreach (Control r1 in Parent.Controls)
+				foreach (Control rControl in Parent.Controls)
 				{
-					CheckButton r2 = r1 as CheckButton;
-					if (r2 != null && r2 != this && r2._GroupIndex == _GroupIndex)
-						r2.Checked = false;
+					CheckButton rButton = rControl as CheckButton;
+					if (rButton != null && rButton != this && rButton._GroupIndex == _GroupIndex)
+						rButton.Checked = false;
 				}
 			BackColor = Checked ? SystemColors.ControlDark : SystemColors.Control;
 			base.OnCheckedChanged(aEventArgs);
@@ -198,8 +198,8 @@ namespace DevExpress.XtraEditors
 			{
 				if (_Properties == null)
 				{
-					EditorClassInfo r1 = EditorClassInfo;
-					_Properties = (RepositoryItemTextEdit)((r1 != null) ? r1.CreateRepositoryItem() : CreateRepositoryItem());
+					EditorClassInfo rClassInfo = EditorClassInfo;
+					_Properties = (RepositoryItemTextEdit)((rClassInfo != null) ? rClassInfo.CreateRepositoryItem() : CreateRepositoryItem());
 					_Properties.OwnerEdit = this;
 				}
 				return _Properties;
@@ -214,8 +214,8 @@ namespace DevExpress.XtraEditors
 
 		public Size CalcBestSize()
 		{
-			Size r1 = TextRenderer.MeasureText(Text, Font);
-			return new Size(r1.Width + 8, Math.Max(r1.Height, Font.Height) + 8);
+			Size rSize = TextRenderer.MeasureText(Text, Font);
+			return new Size(rSize.Width + 8, Math.Max(rSize.Height, Font.Height) + 8);
 		}
 
 		protected virtual void CreateMaskBox()
@@ -243,12 +243,12 @@ namespace DevExpress.XtraEditors
 	{
 		public ButtonEdit()
 		{
-			Button r1 = new Button();
-			r1.Text = "...";
-			r1.Width = 24;
-			r1.Dock = DockStyle.Right;
-			r1.Click += delegate { Properties.ButtonClickRaise(this); };
-			Controls.Add(r1);
+			Button rButton = new Button();
+			rButton.Text = "...";
+			rButton.Width = 24;
+			rButton.Dock = DockStyle.Right;
+			rButton.Click += delegate { Properties.ButtonClickRaise(this); };
+			Controls.Add(rButton);
 		}
 
 		public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
@@ -312,18 +312,18 @@ namespace DevExpress.XtraEditors
 		{
 			if (aEventArgs.Index < 0)
 				return;
-			ListBoxDrawItemEventArgs r1 = new ListBoxDrawItemEventArgs(aEventArgs, new GraphicsCache(aEventArgs.Graphics));
-			bool r2 = (aEventArgs.State & DrawItemState.Selected) == DrawItemState.Selected;
-			r1.Appearance.Assign(_Appearance);
-			if (r2)
+			ListBoxDrawItemEventArgs rArgs = new ListBoxDrawItemEventArgs(aEventArgs, new GraphicsCache(aEventArgs.Graphics));
+			bool rSelected = (aEventArgs.State & DrawItemState.Selected) == DrawItemState.Selected;
+			rArgs.Appearance.Assign(_Appearance);
+			if (rSelected)
 			{
-				r1.Appearance.BackColor = SystemColors.Highlight;
-				r1.Appearance.ForeColor = SystemColors.HighlightText;
+				rArgs.Appearance.BackColor = SystemColors.Highlight;
+				rArgs.Appearance.ForeColor = SystemColors.HighlightText;
 			}
 			if (DrawItem != null)
-				DrawItem(this, r1);
-			r1.Appearance.DrawBackground(r1.Cache, r1.Bounds);
-			TextRenderer.DrawText(aEventArgs.Graphics, GetItemText(Items[aEventArgs.Index]), r1.Appearance.Font, r1.Bounds, r1.Appearance.ForeColor, TextFormatFlags.VerticalCenter);
+				DrawItem(this, rArgs);
+			rArgs.Appearance.DrawBackground(rArgs.Cache, rArgs.Bounds);
+			TextRenderer.DrawText(aEventArgs.Graphics, GetItemText(Items[aEventArgs.Index]), rArgs.Appearance.Font, rArgs.Bounds, rArgs.Appearance.ForeColor, TextFormatFlags.VerticalCenter);
 		}
 	}
 
@@ -502,9 +502,9 @@ namespace DevExpress.XtraEditors.Registrator
 		{
 			get
 			{
-				EditorClassInfo r1;
-				_Items.TryGetValue(aName, out r1);
-				return r1;
+				EditorClassInfo rInfo;
+				_Items.TryGetValue(aName, out rInfo);
+				return rInfo;
 			}
 		}
 
@@ -512,6 +512,17 @@ namespace DevExpress.XtraEditors.Registrator
 		{
 			_Items[aInfo.Name] = aInfo;
 		}
+	}
+
+	/// <summary>The editor classes registered by name.</summary>
+	public class EditorRegistrationInfo
+	{
+		private static readonly EditorRegistrationInfo _Default = new EditorRegistrationInfo();
+		private readonly EditorClassInfoCollection _Editors = new EditorClassInfoCollection();
+
+		public static EditorRegistrationInfo Default { get { return _Default; } }
+
+		public EditorClassInfoCollection Editors { get { return _Editors; } }
 	}
 }
 

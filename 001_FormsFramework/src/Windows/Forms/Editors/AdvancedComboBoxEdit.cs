@@ -14,7 +14,7 @@ namespace FormsFramework.Windows.Forms.Editors
 		{
 			get
 			{
-				return RegistrationInfoEditor.Default.Editors[EditorTypeName];
+				return EditorRegistrationInfo.Default.Editors[EditorTypeName];
 			}
 		}
 

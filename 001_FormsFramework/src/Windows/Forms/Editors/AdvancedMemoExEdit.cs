@@ -11,6 +11,14 @@ namespace FormsFramework.Windows.Forms.Editors
 	public class AdvancedMemoExEdit : DevExpress.XtraEditors.MemoExEdit
 	{
 		/// <summary>
+		/// Registers the editor with the repository item it uses
+		/// </summary>
+		static AdvancedMemoExEdit()
+		{
+			EditorRegistrationInfo.Default.Editors.Add(new EditorClassInfo("AdvancedMemoExEdit", typeof(RIMemoExEdit)));
+		}
+
+		/// <summary>
 		/// Constructor
 		/// </summary>
 		public AdvancedMemoExEdit()
@@ -23,7 +31,7 @@ namespace FormsFramework.Windows.Forms.Editors
 		/// </summary>
 		protected override EditorClassInfo EditorClassInfo
 		{
-			get{return RegistrationInfoEditor.Default.Editors[EditorTypeName];}
+			get{return EditorRegistrationInfo.Default.Editors[EditorTypeName];}
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems {
     {
       get
       {
-        return RegistrationInfoEditor.Default.Editors[EditorTypeName];
+        return EditorRegistrationInfo.Default.Editors[EditorTypeName];
       }
     }
 
