@@ -52,9 +52,9 @@ namespace FormsFramework.Tests
 
 			public bool HelpClick()
 			{
-				CancelEventArgs r1 = new CancelEventArgs();
-				OnHelpButtonClicked(r1);
-				return r1.Cancel;
+				CancelEventArgs rArgs = new CancelEventArgs();
+				OnHelpButtonClicked(rArgs);
+				return rArgs.Cancel;
 			}
 		}
 
@@ -119,8 +119,8 @@ namespace FormsFramework.Tests
 		/// <summary>The text of the hint that the default ToolTipController shows last (Mono's ToolTip keeps it in its tooltip window).</summary>
 		private static string HintShown()
 		{
-			object r1 = typeof(ToolTipController).GetField("_ToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdvancedDefaultToolTipController.DefaultController);
-			return ((Control)typeof(ToolTip).GetField("tooltip_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(r1)).Text;
+			object rToolTip = typeof(ToolTipController).GetField("_ToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdvancedDefaultToolTipController.DefaultController);
+			return ((Control)typeof(ToolTip).GetField("tooltip_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(rToolTip)).Text;
 		}
 
 		[Test]

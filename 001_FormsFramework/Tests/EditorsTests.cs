@@ -39,14 +39,14 @@ namespace FormsFramework.Tests
 
 		private static Form FormShow(params Control[] aControls)
 		{
-			Form r1 = new Form();
-			r1.ClientSize = new Size(400, 300);
+			Form rForm = new Form();
+			rForm.ClientSize = new Size(400, 300);
 			AdvancedPanel panel = new AdvancedPanel();
 			panel.Dock = DockStyle.Fill;
 			panel.Controls.AddRange(aControls);
-			r1.Controls.Add(panel);
-			r1.Show();
-			return r1;
+			rForm.Controls.Add(panel);
+			rForm.Show();
+			return rForm;
 		}
 
 		[Test]

@@ -48,10 +48,10 @@ namespace FormsFramework.Tests
 
 		private static Form FormShow(Control aControl)
 		{
-			Form r1 = new Form();
-			r1.Controls.Add(aControl);
-			r1.Show();
-			return r1;
+			Form rForm = new Form();
+			rForm.Controls.Add(aControl);
+			rForm.Show();
+			return rForm;
 		}
 
 		[Test]

@@ -17,11 +17,11 @@ namespace FormsFramework.Tests
 
 		private static Form FormShow(Control aControl)
 		{
-			Form r1 = new Form();
-			r1.ClientSize = new Size(400, 200);
-			r1.Controls.Add(aControl);
-			r1.Show();
-			return r1;
+			Form rForm = new Form();
+			rForm.ClientSize = new Size(400, 200);
+			rForm.Controls.Add(aControl);
+			rForm.Show();
+			return rForm;
 		}
 
 		private static ListBoxControl List(OrderedSelectionFromListUC aSelection, string aName)

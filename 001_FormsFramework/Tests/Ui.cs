@@ -50,25 +50,25 @@ namespace FormsFramework.Tests
 
 		private void Tick()
 		{
-			foreach (Form r1 in Application.OpenForms.Cast<Form>().ToList())
+			foreach (Form rForm in Application.OpenForms.Cast<Form>().ToList())
 			{
-				if (!r1.Visible || !_Match(r1))
+				if (!rForm.Visible || !_Match(rForm))
 					continue;
 				try
 				{
-					if (_Step(r1))
+					if (_Step(rForm))
 					{
 						Done = true;
 						_Timer.Stop();
 					}
 					else if (DateTime.Now > _Deadline)
-						throw new TimeoutException("Gave up on " + r1.GetType().Name);
+						throw new TimeoutException("Gave up on " + rForm.GetType().Name);
 				}
 				catch (Exception e)
 				{
 					_Error = e;
 					_Timer.Stop();
-					r1.Close();
+					rForm.Close();
 				}
 				return;
 			}
@@ -86,14 +86,14 @@ namespace FormsFramework.Tests
 		/// <summary>The first control of type T below aParent that aMatch accepts (all when aMatch is null).</summary>
 		public static T Find<T>(Control aParent, Func<T, bool> aMatch = null) where T : Control
 		{
-			foreach (Control r1 in aParent.Controls)
+			foreach (Control rChild in aParent.Controls)
 			{
-				T r2 = r1 as T;
-				if (r2 != null && (aMatch == null || aMatch(r2)))
-					return r2;
-				r2 = Find(r1, aMatch);
-				if (r2 != null)
-					return r2;
+				T rFound = rChild as T;
+				if (rFound != null && (aMatch == null || aMatch(rFound)))
+					return rFound;
+				rFound = Find(rChild, aMatch);
+				if (rFound != null)
+					return rFound;
 			}
 			return null;
 		}
@@ -101,10 +101,10 @@ namespace FormsFramework.Tests
 		/// <summary>Clicks the button with the given text below aParent; fails when there is none.</summary>
 		public static void Click(Control aParent, string aText)
 		{
-			Button r1 = Find<Button>(aParent, b => b.Text == aText && b.Visible && b.Enabled);
-			if (r1 == null)
+			Button rButton = Find<Button>(aParent, b => b.Text == aText && b.Visible && b.Enabled);
+			if (rButton == null)
 				throw new InvalidOperationException("No button '" + aText + "' in " + aParent.GetType().Name);
-			r1.PerformClick();
+			rButton.PerformClick();
 		}
 
 		/// <summary>A mouse click on a control that has no PerformClick (check boxes): its OnClick, as a real click calls it.</summary>
@@ -122,16 +122,16 @@ namespace FormsFramework.Tests
 		/// <summary>What aControl draws, as a bitmap.</summary>
 		public static Bitmap Paint(Control aControl)
 		{
-			Bitmap r1 = new Bitmap(aControl.Width, aControl.Height);
-			aControl.DrawToBitmap(r1, new Rectangle(Point.Empty, aControl.Size));
-			return r1;
+			Bitmap rBitmap = new Bitmap(aControl.Width, aControl.Height);
+			aControl.DrawToBitmap(rBitmap, new Rectangle(Point.Empty, aControl.Size));
+			return rBitmap;
 		}
 
 		/// <summary>Lets the message loop run for aMilliseconds.</summary>
 		public static void Wait(int aMilliseconds)
 		{
-			DateTime r1 = DateTime.Now.AddMilliseconds(aMilliseconds);
-			while (DateTime.Now < r1)
+			DateTime rEnd = DateTime.Now.AddMilliseconds(aMilliseconds);
+			while (DateTime.Now < rEnd)
 			{
 				Application.DoEvents();
 				System.Threading.Thread.Sleep(10);

@@ -71,10 +71,10 @@ namespace FormsFramework.Tests
 
 		private static Cursor Feedback(DragDropEffects aEffect)
 		{
-			GiveFeedbackEventArgs r1 = new GiveFeedbackEventArgs(aEffect, true);
+			GiveFeedbackEventArgs rArgs = new GiveFeedbackEventArgs(aEffect, true);
 			Cursor.Current = Cursors.Default;
-			DragCursorHelper.SetCursorFeedback(null, r1);
-			return r1.UseDefaultCursors ? null : Cursor.Current;
+			DragCursorHelper.SetCursorFeedback(null, rArgs);
+			return rArgs.UseDefaultCursors ? null : Cursor.Current;
 		}
 
 		[Test]

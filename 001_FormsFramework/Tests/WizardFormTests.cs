@@ -50,11 +50,11 @@ namespace FormsFramework.Tests
 
 		private static WizardForm WizardOpen(out ServerPage aServerPage)
 		{
-			WizardForm r1 = new WizardForm(null, "Setup", null, typeof(ServerState));
-			r1.PageAdd(aServerPage = new ServerPage(), PageType.ptStart);
-			r1.PageAdd(new DonePage(), PageType.ptFinish);
-			r1.Show();
-			return r1;
+			WizardForm rWizard = new WizardForm(null, "Setup", null, typeof(ServerState));
+			rWizard.PageAdd(aServerPage = new ServerPage(), PageType.ptStart);
+			rWizard.PageAdd(new DonePage(), PageType.ptFinish);
+			rWizard.Show();
+			return rWizard;
 		}
 
 		[Test]

@@ -30,8 +30,8 @@ namespace FormsFramework
 
 		private static Assembly EntryAssemblyGet()
 		{
-			Assembly r1 = Assembly.GetEntryAssembly();
-			return (r1 != null && SystemUtils.DefaultNamespaceAttributeGet(r1) != null) ? r1 : null;
+			Assembly rEntryAssembly = Assembly.GetEntryAssembly();
+			return (rEntryAssembly != null && SystemUtils.DefaultNamespaceAttributeGet(rEntryAssembly) != null) ? rEntryAssembly : null;
 		}
 
 		#endregion

@@ -52,8 +52,8 @@ namespace DevExpress.Utils
 
 		public void DrawBackground(GraphicsCache aCache, Rectangle aBounds)
 		{
-			using (SolidBrush r1 = new SolidBrush(BackColor))
-				aCache.Graphics.FillRectangle(r1, aBounds);
+			using (SolidBrush rBrush = new SolidBrush(BackColor))
+				aCache.Graphics.FillRectangle(rBrush, aBounds);
 		}
 	}
 
@@ -84,8 +84,8 @@ namespace DevExpress.Utils
 
 		public void ShowHint(string aToolTip, Control aControl, ToolTipLocation aLocation)
 		{
-			Point r1 = (aLocation == ToolTipLocation.RightTop) ? new Point(aControl.Width, 0) : new Point(0, -aControl.Height);
-			_ToolTip.Show(aToolTip, aControl, r1, 5000);
+			Point rLocation = (aLocation == ToolTipLocation.RightTop) ? new Point(aControl.Width, 0) : new Point(0, -aControl.Height);
+			_ToolTip.Show(aToolTip, aControl, rLocation, 5000);
 		}
 
 		protected override void Dispose(bool aDisposing)

@@ -71,9 +71,9 @@ namespace DevExpress.XtraTabbedMdi
 			get
 			{
 				if (MdiParent != null)
-					foreach (Control r1 in MdiParent.Controls)
-						if (r1 is MdiClient)
-							return r1.ClientRectangle;
+					foreach (Control rControl in MdiParent.Controls)
+						if (rControl is MdiClient)
+							return rControl.ClientRectangle;
 				return Rectangle.Empty;
 			}
 		}

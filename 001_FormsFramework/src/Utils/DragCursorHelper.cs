@@ -79,11 +79,11 @@ namespace FormsFramework.Utils
 
           int width = right - left + 1;
           int height = bottom - top + 1;
-          var r2 = new Rectangle(0, 0, width, height);
+          var rTarget = new Rectangle(0, 0, width, height);
           var result = new Bitmap(width, height);
 
           using (Graphics g = Graphics.FromImage(result))
-            g.DrawImage(image, r2, left, top, width, height, GraphicsUnit.Pixel);
+            g.DrawImage(image, rTarget, left, top, width, height, GraphicsUnit.Pixel);
 
           return result;
         }

@@ -13,14 +13,14 @@ namespace FormsFramework.Utils
 		/// </summary>
 		public static void WindowOpen(IntPtr aHandle)
 		{
-			Form r1 = Control.FromHandle(aHandle) as Form;
-			if (r1 == null)
+			Form rForm = Control.FromHandle(aHandle) as Form;
+			if (rForm == null)
 				return;
 
-			if (r1.WindowState == FormWindowState.Minimized)
-				r1.WindowState = FormWindowState.Normal;
-			r1.BringToFront();
-			r1.Activate();
+			if (rForm.WindowState == FormWindowState.Minimized)
+				rForm.WindowState = FormWindowState.Normal;
+			rForm.BringToFront();
+			rForm.Activate();
 		}
 	}
 }

@@ -63,7 +63,7 @@ namespace FormsFramework.Windows.Forms
         // ##########################################
         static AdvancedForm()
         {
-            ((Object)AdvancedDefaultToolTipController.DefaultController).GetHashCode();   // Initializes the DefaultController
+            AdvancedDefaultToolTipController.DefaultController.GetHashCode();   // Initializes the DefaultController
         }
 
 
@@ -85,11 +85,11 @@ namespace FormsFramework.Windows.Forms
 
             DebugButtonAttach();
 
-            PanelControl r1 = new PanelControl();
-            r1.Dock = DockStyle.Fill;
-            r1.Visible = false;
+            PanelControl rHidePanel = new PanelControl();
+            rHidePanel.Dock = DockStyle.Fill;
+            rHidePanel.Visible = false;
 
-            _hidePanel = r1;
+            _hidePanel = rHidePanel;
         }
         #endregion
 
@@ -212,17 +212,17 @@ namespace FormsFramework.Windows.Forms
         // ##########################################
         private static void ControlsRefresh(Control aParentControl)
         {
-            foreach (Control r1 in aParentControl.Controls)
+            foreach (Control rControl in aParentControl.Controls)
             {
-                if ((!r1.Visible) || r1 is ScrollBarBase) continue;
+                if ((!rControl.Visible) || rControl is ScrollBarBase) continue;
 
-                Size r2 = r1.Size;
+                Size rSize = rControl.Size;
 
-                r1.SuspendLayout();
-                r1.Size = new Size(r2.Width + 1, r2.Height + 1);
-                r1.Size = r2;
-                ControlsRefresh(r1);
-                r1.ResumeLayout(false);
+                rControl.SuspendLayout();
+                rControl.Size = new Size(rSize.Width + 1, rSize.Height + 1);
+                rControl.Size = rSize;
+                ControlsRefresh(rControl);
+                rControl.ResumeLayout(false);
             }
         }
 
@@ -270,18 +270,18 @@ namespace FormsFramework.Windows.Forms
 
         private void MandatoryControl_EnabledChanged(Object aSender, EventArgs aEventArgs)
         {
-            Control r1 = (Control)aSender;
+            Control rControl = (Control)aSender;
 
-            _mandatoryControls[aSender as Control].ForeColor = (r1.Enabled) ? AsteriskEnabledColor : AsteriskDisabledColor;
-            r1.BackColor = (r1.Enabled) ? ControlEnabledColor : ControlDisabledColor;
+            _mandatoryControls[rControl].ForeColor = (rControl.Enabled) ? AsteriskEnabledColor : AsteriskDisabledColor;
+            rControl.BackColor = (rControl.Enabled) ? ControlEnabledColor : ControlDisabledColor;
         }
 
         private void MandatoryText_MouseEnter(Object aSender, EventArgs aEventArgs)
         {
-            foreach (Control r1 in _mandatoryControls.Keys)
-                if (_mandatoryControls[r1].Equals(aSender))
+            foreach (Control rControl in _mandatoryControls.Keys)
+                if (_mandatoryControls[rControl].Equals(aSender))
                 {
-                    if (r1.Enabled) TooltipShow(aSender, _mandatoryText, ToolTipLocation.RightTop);
+                    if (rControl.Enabled) TooltipShow(aSender, _mandatoryText, ToolTipLocation.RightTop);
                     break;
                 }
         }
@@ -300,8 +300,8 @@ namespace FormsFramework.Windows.Forms
         private void TooltipShow(Object aSender, string aTooltip, ToolTipLocation aLocation)
         {
             Control cSender = (Control)aSender;
-            string s1 = ((string.IsNullOrEmpty(aTooltip)) ? ((_messages.ContainsKey(cSender)) ? _messages[cSender] : _mandatoryField) : aTooltip);
-            ToolTipController.DefaultController.ShowHint(s1, (Control)aSender, aLocation);
+            string rTooltip = ((string.IsNullOrEmpty(aTooltip)) ? ((_messages.ContainsKey(cSender)) ? _messages[cSender] : _mandatoryField) : aTooltip);
+            ToolTipController.DefaultController.ShowHint(rTooltip, cSender, aLocation);
         }
 
         protected String CustomStringGet(String aResourceID)
@@ -358,7 +358,7 @@ namespace FormsFramework.Windows.Forms
             {
                 if (aDisposing)
                 {
-                    if (_BarManagerHolder != null) ((IDisposable)_BarManagerHolder).Dispose();
+                    if (_BarManagerHolder != null) _BarManagerHolder.Dispose();
                     _previousCursor = null;
                 }
             }
@@ -372,12 +372,12 @@ namespace FormsFramework.Windows.Forms
         {
             if (_mandatoryControls == null) return;
 
-            foreach (Control r1 in _mandatoryControls.Keys)
+            foreach (Control rControl in _mandatoryControls.Keys)
             {
-                r1.BackColor = (r1.Enabled) ? ((r1 is CheckEdit) ? r1.Parent.BackColor : ControlEnabledColor) : ControlDisabledColor;
-                r1.MouseEnter -= ErrorField_MouseEnter;
-                r1.Enter -= ErrorField_Enter;
-                _messages.Remove(r1);
+                rControl.BackColor = (rControl.Enabled) ? ((rControl is CheckEdit) ? rControl.Parent.BackColor : ControlEnabledColor) : ControlDisabledColor;
+                rControl.MouseEnter -= ErrorField_MouseEnter;
+                rControl.Enter -= ErrorField_Enter;
+                _messages.Remove(rControl);
             }
         }
 
@@ -394,33 +394,33 @@ namespace FormsFramework.Windows.Forms
 
         protected Boolean MandatoryControlsCheck()
         {
-            Boolean r1 = true;
+            Boolean rResult = true;
             if (_mandatoryControls != null)
             {
                 foreach (Control control in _mandatoryControls.Keys) if (control.Enabled && control.Visible && control.Text.Length == 0)
                 {
                     FocusSetAndErrorShow(control);
-                    r1 = false;
+                    rResult = false;
                 }
             }
 
-            return r1;
+            return rResult;
         }
 
         protected Boolean MandatoryControlsCheck(Control[] aControls)
         {
-            Boolean r1 = true;
+            Boolean rResult = true;
             if (_mandatoryControls != null)
             {
-                foreach (Control r2 in aControls)
-                    if ((_mandatoryControls.ContainsKey(r2)) && (r2.Enabled && r2.Visible && r2.Text.Length == 0))
+                foreach (Control rControl in aControls)
+                    if ((_mandatoryControls.ContainsKey(rControl)) && (rControl.Enabled && rControl.Visible && rControl.Text.Length == 0))
                     {
-                        FocusSetAndErrorShow(r2);
-                        r1 = false;
+                        FocusSetAndErrorShow(rControl);
+                        rResult = false;
                     }
             }
 
-            return r1;
+            return rResult;
         }
 
         protected void MandatoryControlsClear()
@@ -428,13 +428,13 @@ namespace FormsFramework.Windows.Forms
             ErrorsHide();
             if (_mandatoryControls != null)
             {
-                foreach (KeyValuePair<Control, Control> r1 in _mandatoryControls)
+                foreach (KeyValuePair<Control, Control> rEntry in _mandatoryControls)
                 {
-                    using (r1.Value)
+                    using (rEntry.Value)
                     {
-                        r1.Value.Parent.Controls.Remove(r1.Value);
+                        rEntry.Value.Parent.Controls.Remove(rEntry.Value);
                     }
-                    r1.Key.EnabledChanged -= MandatoryControl_EnabledChanged;
+                    rEntry.Key.EnabledChanged -= MandatoryControl_EnabledChanged;
                 }
                 _mandatoryControls.Clear();
             }
@@ -443,23 +443,23 @@ namespace FormsFramework.Windows.Forms
         protected void MandatoryControlsPrepare(params Control[] aControls)
         {
             if (aControls == null) return;
-            AdvancedLabel r1;
-            foreach (Control r2 in aControls)
+            AdvancedLabel rAsterisk;
+            foreach (Control rControl in aControls)
             {
-                r1 = new AdvancedLabel();
-                r1.Text = "*";
-                r1.MouseEnter += MandatoryText_MouseEnter;
-                r1.ForeColor = (r2.Enabled) ? AsteriskEnabledColor : AsteriskDisabledColor;
-                r1.TextAlign = ContentAlignment.MiddleLeft;
-                r1.AutoSize = true;
-                r1.Location = r2.Location - new Size(AdvancedStyles.SPACER_BORDER_WIDTH, 0);
+                rAsterisk = new AdvancedLabel();
+                rAsterisk.Text = "*";
+                rAsterisk.MouseEnter += MandatoryText_MouseEnter;
+                rAsterisk.ForeColor = (rControl.Enabled) ? AsteriskEnabledColor : AsteriskDisabledColor;
+                rAsterisk.TextAlign = ContentAlignment.MiddleLeft;
+                rAsterisk.AutoSize = true;
+                rAsterisk.Location = rControl.Location - new Size(AdvancedStyles.SPACER_BORDER_WIDTH, 0);
 
-                r2.EnabledChanged += MandatoryControl_EnabledChanged;
+                rControl.EnabledChanged += MandatoryControl_EnabledChanged;
 
-                r2.Parent.Controls.Add(r1);
-                r2.Parent.Controls.SetChildIndex(r1, r2.Parent.Controls.IndexOf(r2));
+                rControl.Parent.Controls.Add(rAsterisk);
+                rControl.Parent.Controls.SetChildIndex(rAsterisk, rControl.Parent.Controls.IndexOf(rControl));
 
-                _mandatoryControls.Add(r2, r1);
+                _mandatoryControls.Add(rControl, rAsterisk);
             }
 
         }
@@ -506,20 +506,20 @@ namespace FormsFramework.Windows.Forms
 
         protected bool ThreadExecute(DoWorkEventHandlerEx aInvoker, Object aArgument, Boolean aCanCancel)
         {
-            Object r1;
-            return ThreadExecute(aInvoker, aArgument, aCanCancel, out r1);
+            Object rResult;
+            return ThreadExecute(aInvoker, aArgument, aCanCancel, out rResult);
         }
 
         protected bool ThreadExecute(DoWorkEventHandlerEx aInvoker, Object aArgument, Boolean aCanCancel, Boolean aAbortOnCancel)
         {
-            Object r1;
-            return ThreadExecute(aInvoker, aArgument, aCanCancel, aAbortOnCancel, out r1);
+            Object rResult;
+            return ThreadExecute(aInvoker, aArgument, aCanCancel, aAbortOnCancel, out rResult);
         }
 
         protected bool ThreadExecute(Control aOwner, DoWorkEventHandlerEx aInvoker, Object aArgument, Boolean aCanCancel)
         {
-            Object r1;
-            return ThreadExecute(aOwner, aInvoker, aArgument, aCanCancel, false, out r1);
+            Object rResult;
+            return ThreadExecute(aOwner, aInvoker, aArgument, aCanCancel, false, out rResult);
         }
 
         protected bool ThreadExecute(DoWorkEventHandlerEx aInvoker, Object aArgument, Boolean aCanCancel, out Object aResult)
@@ -543,19 +543,19 @@ namespace FormsFramework.Windows.Forms
 
             CursorSwitch(Cursors.WaitCursor);
 
-            BackgroundWorkerEx r1 = new BackgroundWorkerEx(aInvoker, true, aArgument);
-            if (!r1.Join(AsyncWaitTime))
+            BackgroundWorkerEx rWorker = new BackgroundWorkerEx(aInvoker, true, aArgument);
+            if (!rWorker.Join(AsyncWaitTime))
             {
-                using (WorkingForm r2 = new WorkingForm())
+                using (WorkingForm rWorkingForm = new WorkingForm())
                 {
-                    r2.ShowOKCancel = r2.CanCancel = aCanCancel;
+                    rWorkingForm.ShowOKCancel = rWorkingForm.CanCancel = aCanCancel;
 
-                    if (r2.ShowDialog(aOwner, r1.SyncRoot, true) == DialogResult.Cancel)
+                    if (rWorkingForm.ShowDialog(aOwner, rWorker.SyncRoot, true) == DialogResult.Cancel)
                     {
-                        if (aAbortOnCancel) r1.Abort();
-                        else r1.Cancel();
+                        if (aAbortOnCancel) rWorker.Abort();
+                        else rWorker.Cancel();
                         CursorRestore();
-                        r1.ExceptionThrowIfAny();
+                        rWorker.ExceptionThrowIfAny();
 
                         return false;
                     }
@@ -563,56 +563,56 @@ namespace FormsFramework.Windows.Forms
             }
 
             CursorRestore();
-            r1.Join();
-            r1.ExceptionThrowIfAny();
+            rWorker.Join();
+            rWorker.ExceptionThrowIfAny();
 
-            aResult = r1.Result;
+            aResult = rWorker.Result;
             return true;
         }
 
         protected bool ThreadExecute(Control aOwner, DoWorkEventHandlerEx aInvoker, WorkingProgressChangedEventHandler aWorkingProgressChangedEventHandler, Object aArgument, Boolean aCanCancel, Boolean aAbortOnCancel, out Object aResult)
         {
             aResult = null;
-            Boolean r2 = true;
+            Boolean rAutoProgress = true;
 
             CursorSwitch(Cursors.WaitCursor);
 
-            BackgroundWorkerEx r1 = new BackgroundWorkerEx(aInvoker, true, aArgument);
-            WorkingForm r3 = null;
+            BackgroundWorkerEx rWorker = new BackgroundWorkerEx(aInvoker, true, aArgument);
+            WorkingForm rWorkingForm = null;
 
             if (aWorkingProgressChangedEventHandler != null)
             {
-                r1.EventProgressChanged += delegate(BackgroundWorkerEx aSender, ProgressChangedEventArgs aEventArgs)
+                rWorker.EventProgressChanged += delegate(BackgroundWorkerEx aSender, ProgressChangedEventArgs aEventArgs)
                 {
-                    WorkingProgressChangedResult r4 = aWorkingProgressChangedEventHandler(aEventArgs);
+                    WorkingProgressChangedResult rProgress = aWorkingProgressChangedEventHandler(aEventArgs);
 
-                    if ((r3 != null) && r3.CanInvoke)
+                    if ((rWorkingForm != null) && rWorkingForm.CanInvoke)
                     {
-                        r3.Invoke((MethodInvoker)delegate
+                        rWorkingForm.Invoke((MethodInvoker)delegate
                         {
-                            if(r4.ForceRefresh)
+                            if(rProgress.ForceRefresh)
 					            Application.DoEvents();
-                            r3.ProgressReport(r4.ProgressPercentage);
-                            r3.LabelText = r4.Label;
+                            rWorkingForm.ProgressReport(rProgress.ProgressPercentage);
+                            rWorkingForm.LabelText = rProgress.Label;
                         });
                     }
                 };
-                r2 = false;
+                rAutoProgress = false;
             }
 
-            if (!r1.Join(AsyncWaitTime))
+            if (!rWorker.Join(AsyncWaitTime))
             {
-                using (r3 = new WorkingForm())
+                using (rWorkingForm = new WorkingForm())
                 {
-                    r3.AutoProgress = r2;
-                    r3.ShowOKCancel = r3.CanCancel = aCanCancel;
+                    rWorkingForm.AutoProgress = rAutoProgress;
+                    rWorkingForm.ShowOKCancel = rWorkingForm.CanCancel = aCanCancel;
 
-                    if (r3.ShowDialog(aOwner, r1.SyncRoot, true) == DialogResult.Cancel)
+                    if (rWorkingForm.ShowDialog(aOwner, rWorker.SyncRoot, true) == DialogResult.Cancel)
                     {
-                        if (aAbortOnCancel) r1.Abort();
-                        else r1.Cancel();
+                        if (aAbortOnCancel) rWorker.Abort();
+                        else rWorker.Cancel();
                         CursorRestore();
-                        r1.ExceptionThrowIfAny();
+                        rWorker.ExceptionThrowIfAny();
 
                         return false;
                     }
@@ -620,10 +620,10 @@ namespace FormsFramework.Windows.Forms
             }
 
             CursorRestore();
-            r1.Join();
-            r1.ExceptionThrowIfAny();
+            rWorker.Join();
+            rWorker.ExceptionThrowIfAny();
 
-            aResult = r1.Result;
+            aResult = rWorker.Result;
             return true;
         }
         #endregion

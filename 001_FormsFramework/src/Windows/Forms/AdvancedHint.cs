@@ -300,12 +300,12 @@ public partial class AdvancedHint : AdvancedUserControl
   /// <param name="aDestPoint">Where to print</param>
   public void DrawToGraphics(Graphics aGraphics, Point aDestPoint)
   {
-    Matrix aSavedTransform = aGraphics.Transform;
+    Matrix savedTransform = aGraphics.Transform;
 
     aGraphics.TranslateTransform(aDestPoint.X, aDestPoint.Y);
     Redraw(aGraphics);
 
-    aGraphics.Transform = aSavedTransform;
+    aGraphics.Transform = savedTransform;
   }
 
   public void HintHide()
@@ -704,7 +704,7 @@ public partial class AdvancedHint : AdvancedUserControl
 
       if (_TextOrientation == HintTextOrientation.htoVertical)
       {
-        m = (Matrix)transform.Clone();
+        m = transform.Clone();
         m.RotateAt(180, new PointF(rectText.X + rectText.Width / 2, rectText.Y + rectText.Height / 2));
         aGraphics.Transform = m;
         _HintStringFormat.FormatFlags = StringFormatFlags.DirectionRightToLeft | StringFormatFlags.DirectionVertical;

@@ -15,14 +15,14 @@ namespace FormsFramework.Windows.Forms
 		/// </summary>
 		public static ImageCollection ImageCollectionGet(Type aType, Size aSize)
 		{
-			ImageCollection r1 = new ImageCollection();
-			using (Stream r2 = aType.Assembly.GetManifestResourceStream(aType, aType.Name + ".png"))
-			using (Bitmap r3 = new Bitmap(r2))
+			ImageCollection rImageCollection = new ImageCollection();
+			using (Stream rStream = aType.Assembly.GetManifestResourceStream(aType, aType.Name + ".png"))
+			using (Bitmap rStrip = new Bitmap(rStream))
 			{
-				for (int r4 = 0; r4 + aSize.Width <= r3.Width; r4 += aSize.Width)
-					r1.Images.Add(r3.Clone(new Rectangle(r4, 0, aSize.Width, aSize.Height), r3.PixelFormat));
+				for (int rX = 0; rX + aSize.Width <= rStrip.Width; rX += aSize.Width)
+					rImageCollection.Images.Add(rStrip.Clone(new Rectangle(rX, 0, aSize.Width, aSize.Height), rStrip.PixelFormat));
 			}
-			return r1;
+			return rImageCollection;
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace FormsFramework.Windows.Forms
 			aEventArgs.Appearance.DrawBackground(aEventArgs.Cache, aEventArgs.Bounds);
 		}
 	
-		private void EventSelectedIndexChangedRaise()
+		private void EventHotTrackIndexChangedRaise()
 		{
 			if (Events[_EventHotTrackIndexChanged] != null)
 				((EventHandler)Events[_EventHotTrackIndexChanged])(this, EventArgs.Empty);
@@ -98,7 +98,7 @@ namespace FormsFramework.Windows.Forms
 				{
 					_hotTrackIndex = value;
 
-					EventSelectedIndexChangedRaise();
+					EventHotTrackIndexChangedRaise();
 				}
 			}
 		}

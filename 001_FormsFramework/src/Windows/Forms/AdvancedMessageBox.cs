@@ -508,8 +508,8 @@ namespace FormsFramework.Windows.Forms
 			else if (lSize.Width > 900)
 				lSize.Width = 900;
 
-			if (lSize.Height < 100)
-				lSize.Height = 100;
+			if (lSize.Height < ITEM_HEIGHT_DEFAULT)
+				lSize.Height = ITEM_HEIGHT_DEFAULT;
 			else if (lSize.Height > aMaxHeightParts * 100)
 				lSize.Height = aMaxHeightParts * 100;
 			

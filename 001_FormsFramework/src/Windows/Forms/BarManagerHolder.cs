@@ -70,8 +70,8 @@ namespace FormsFramework.Windows.Forms
 
 		public void Dispose()
 		{
-			foreach (BarItem r1 in _Items)
-				r1.Dispose();
+			foreach (BarItem rItem in _Items)
+				rItem.Dispose();
 			_Items.Clear();
 		}
 
@@ -81,8 +81,8 @@ namespace FormsFramework.Windows.Forms
 
 		void IMultiLanguage.LanguageUpdate()
 		{
-			foreach (BarItem r1 in _Items)
-				((IMultiLanguage)r1).LanguageUpdate();
+			foreach (BarItem rItem in _Items)
+				((IMultiLanguage)rItem).LanguageUpdate();
 		}
 
 		Assembly IMultiLanguage.ResourceAssembly

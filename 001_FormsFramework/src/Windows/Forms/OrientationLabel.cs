@@ -64,7 +64,7 @@ namespace FormsFramework.Windows.Forms
 
     private bool AnglePrepare(int aX, int aY, bool aClick)
     {
-      double num = this._rAngle;
+      double tAngleOld = this._rAngle;
       switch (this._OrientationType)
       {
         case OrientationControlType.octBottom:
@@ -75,9 +75,9 @@ namespace FormsFramework.Windows.Forms
             }
             else
             {
-              this._rAngle = OrientationLabel.AngleGet((float)this._x1, (float)this._y1, (float)aX, (float)aY);
+              this._rAngle = OrientationLabel.AngleGet(this._x1, this._y1, (float)aX, (float)aY);
               if (this._rAngle < 0.0)
-                this._rAngle += 3.1415926535897931;
+                this._rAngle += Math.PI;
             }
             break;
           }
@@ -89,9 +89,9 @@ namespace FormsFramework.Windows.Forms
             }
             else
             {
-              this._rAngle = OrientationLabel.AngleGet((float)this._x1, (float)this._y1, (float)aX, (float)aY);
+              this._rAngle = OrientationLabel.AngleGet(this._x1, this._y1, (float)aX, (float)aY);
 
-              this._rAngle += 3.1415926535897931;
+              this._rAngle += Math.PI;
             }
             break;
           }
@@ -99,24 +99,24 @@ namespace FormsFramework.Windows.Forms
           {
             if (aX <= this._x1)
             {
-              this._rAngle = aY >= this._y1 ? 1.5707963267948966 : -1.5707963267948966;
+              this._rAngle = aY >= this._y1 ? (Math.PI / 2) : -(Math.PI / 2);
             }
             else
             {
-              this._rAngle = OrientationLabel.AngleGet((float)this._x1, (float)this._y1, (float)aX, (float)aY);
+              this._rAngle = OrientationLabel.AngleGet(this._x1, this._y1, (float)aX, (float)aY);
             }
             break;
           }
       }
       if (aClick)
       {
-        int step = Convert.ToInt32((180.0 * this._rAngle) / 3.1415926535897931);
+        int step = Convert.ToInt32((180.0 * this._rAngle) / Math.PI);
         int angleStep = (step / 5) * 5;
         if ((step % 5) > 2) angleStep += 5;
         else if ((step % 5) < -2) angleStep -= 5;
-        this._rAngle = (angleStep * 3.1415926535897931) / 180.0;
+        this._rAngle = (angleStep * Math.PI) / 180.0;
       }
-      return this._rAngle != num;
+      return this._rAngle != tAngleOld;
     }
 
     protected override void OnMouseDown(MouseEventArgs aEventArgs)
@@ -139,7 +139,7 @@ namespace FormsFramework.Windows.Forms
     {
       base.OnMouseUp(aEventArgs);
       this._mouseDown = false;
-      if (Convert.ToInt32(180.0 * this._rAngle / 3.1415926535897931) != this._AngleOld)
+      if (Convert.ToInt32(180.0 * this._rAngle / Math.PI) != this._AngleOld)
         this.EventAngleChangedRaise();
     }
 
@@ -149,7 +149,7 @@ namespace FormsFramework.Windows.Forms
       tGraphics.SmoothingMode = SmoothingMode.AntiAlias;
       tGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
       var tAngle = this._Angle;
-      this._Angle = Convert.ToInt32(180.0 * this._rAngle / 3.1415926535897931);
+      this._Angle = Convert.ToInt32(180.0 * this._rAngle / Math.PI);
       tGraphics.DrawImage(this._image, 0, 0);
       var tWidthString = tGraphics.MeasureString(TEXT, this.Font).Width;
       int tTextRotation = 0;
@@ -220,7 +220,7 @@ namespace FormsFramework.Windows.Forms
         if (this._Angle != value)
         {
           this._Angle = value;
-          this._rAngle = (double)value / 180.0 * 3.1415926535897931;
+          this._rAngle = (double)value / 180.0 * Math.PI;
           this.Invalidate();
         }
       }

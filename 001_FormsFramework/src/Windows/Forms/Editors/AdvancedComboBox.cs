@@ -84,10 +84,10 @@ namespace FormsFramework.Windows.Forms.Editors
 			get { return (SelectedItem != null) ? ((Item)SelectedItem).Key : null; }
 			set
 			{
-				int r1 = Items.Count - 1;
-				while (r1 >= 0 && !Equals(((Item)Items[r1]).Key, value))
-					r1--;
-				SelectedIndex = r1;
+				int rIndex = Items.Count - 1;
+				while (rIndex >= 0 && !Equals(((Item)Items[rIndex]).Key, value))
+					rIndex--;
+				SelectedIndex = rIndex;
 			}
 		}
 
@@ -103,20 +103,20 @@ namespace FormsFramework.Windows.Forms.Editors
 			BeginUpdate();
 			Items.Clear();
 			if (_DataSource != null)
-				foreach (DictionaryEntry r1 in _DataSource)
+				foreach (DictionaryEntry rEntry in _DataSource)
 				{
-					object r2 = (string.IsNullOrEmpty(_DataMember) || r1.Value == null) ? r1.Value : r1.Value.GetType().GetProperty(_DataMember).GetValue(r1.Value, null);
-					Items.Add(new Item(r1.Key, System.Convert.ToString(r2)));
+					object rShown = (string.IsNullOrEmpty(_DataMember) || rEntry.Value == null) ? rEntry.Value : rEntry.Value.GetType().GetProperty(_DataMember).GetValue(rEntry.Value, null);
+					Items.Add(new Item(rEntry.Key, System.Convert.ToString(rShown)));
 				}
 			EndUpdate();
 		}
 
 		public Size CalcBestSize()
 		{
-			int r1 = 0;
-			foreach (object r2 in Items)
-				r1 = System.Math.Max(r1, TextRenderer.MeasureText(r2.ToString(), Font).Width);
-			return new Size(r1 + SystemInformation.VerticalScrollBarWidth + 8, PreferredHeight);
+			int rWidth = 0;
+			foreach (object rItem in Items)
+				rWidth = System.Math.Max(rWidth, TextRenderer.MeasureText(rItem.ToString(), Font).Width);
+			return new Size(rWidth + SystemInformation.VerticalScrollBarWidth + 8, PreferredHeight);
 		}
 
 		#endregion

@@ -83,7 +83,7 @@ namespace FormsFramework.Windows.Forms.Editors
 			this._oldEventMask = SendMessage(Handle, (int)WindowsMessages.EM_SETEVENTMASK // stop redraw
 				, 0, 0);
 
-			SendMessage(Handle, (int)WindowsMessages.WM_SETREDRAW, (int)0, 0); 
+			SendMessage(Handle, (int)WindowsMessages.WM_SETREDRAW, 0, 0); 
 		} 
 
 		public void EndUpdate()
@@ -92,7 +92,7 @@ namespace FormsFramework.Windows.Forms.Editors
 			if (_updating > 0) 
 				return; // restore normal redraw and event flags 
 
-			SendMessage(Handle, (int)WindowsMessages.WM_SETREDRAW, (int)1, 0); 
+			SendMessage(Handle, (int)WindowsMessages.WM_SETREDRAW, 1, 0); 
 
 			SendMessage(Handle, (int)WindowsMessages.EM_SETEVENTMASK // continue redraw
 				, 0, _oldEventMask);

@@ -504,7 +504,6 @@ namespace FormsFramework.Windows.Forms.RENVAREL
 		/// <returns>the deleted BO</returns>
 		protected override IBusinessObject OnDeleteCommand()
 		{
-			#region Snippet2
 			_renvarelView.CancelUpdateCurrentRow();
 
 			int rowHandle = _renvarelView.FocusedRowHandle;
@@ -523,7 +522,6 @@ namespace FormsFramework.Windows.Forms.RENVAREL
 			_renvarelView.RefreshData();
 
 			return bo;
-			#endregion //Snippet2
 		}//OnDeleteCommand
 
 		/// <summary>

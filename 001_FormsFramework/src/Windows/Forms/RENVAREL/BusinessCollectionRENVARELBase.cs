@@ -486,14 +486,14 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
                 return;
             Actions.Enable(FixedCommand.Refresh);
             Actions.Enable(FixedCommand.New);
-            bool _basic = aBusinessObjectSelected != null;
-            Actions.Enable(FixedCommand.Delete, _basic);
-            Actions.Enable(FixedCommand.Edit, _basic);
-            Actions.Enable(FixedCommand.View, _basic);
-            Actions.Enable(FixedCommand.Clone, _basic);
+            bool _selected = aBusinessObjectSelected != null;
+            Actions.Enable(FixedCommand.Delete, _selected);
+            Actions.Enable(FixedCommand.Edit, _selected);
+            Actions.Enable(FixedCommand.View, _selected);
+            Actions.Enable(FixedCommand.Clone, _selected);
             foreach (Common.Actions.Action _action in Actions.Values) {
                 if (_action.Key is string)
-                    Actions.Enable(_action.Key, _basic);
+                    Actions.Enable(_action.Key, _selected);
             }
 
             if (Events[_EventRowChanged] != null) {
@@ -515,10 +515,10 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
                 _navigator.NavigatableControl = NavigatableControl;
                 _navigator.Configuration = ConfigurationGrid;
                 _navigator.ReadOnly = ReadOnly;
-                bool _basic = _navigator.DataBind(Actions);
-                _navigator.Visible = _basic;
+                bool _navigatorVisible = _navigator.DataBind(Actions);
+                _navigator.Visible = _navigatorVisible;
                 _apButtons.Visible = true;
-                if (_basic)
+                if (_navigatorVisible)
                     _apButtons.Height = _navigator.Height;
                 else if (ConfigurationGrid.PanelButtons != null && ConfigurationGrid.PanelButtons.Length != 0) {
                     _apButtons.ButtonsAdd(ConfigurationGrid.PanelButtons, Actions);
@@ -536,13 +536,13 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
         }
 
         protected virtual void ReadOnlyChanged(bool aReadOnly) {
-            bool _basic = !aReadOnly;
+            bool _editable = !aReadOnly;
             _navigator.ReadOnly = aReadOnly;
             _apButtons.ReadOnly = aReadOnly;
-            Actions.Visible(FixedCommand.New, _basic);
-            Actions.Visible(FixedCommand.Edit, _basic);
-            Actions.Visible(FixedCommand.Clone, _basic);
-            Actions.Visible(FixedCommand.Delete, _basic);
+            Actions.Visible(FixedCommand.New, _editable);
+            Actions.Visible(FixedCommand.Edit, _editable);
+            Actions.Visible(FixedCommand.Clone, _editable);
+            Actions.Visible(FixedCommand.Delete, _editable);
         }
 
         protected string ToolTipGet(IBusinessObject aBusinessObject) {
@@ -762,12 +762,12 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
         BarItem[] MenuItemsGet(BarItemDescription[] aMenu) {
             var _return = new List<BarItem>();
             foreach (BarItemDescription _barItemDescription in aMenu) {
-                string _c;
+                string _captionResourceID;
                 if (_barItemDescription.BarItems != null) {
                     AdvancedBarSubItem _barSubItem = BarManagerHolder.AdvancedBarSubItemCreate();
                     _barSubItem.AddItems(MenuItemsGet(_barItemDescription.BarItems));
-                    _barSubItem.ResourceID = _c = _barItemDescription.CaptionResourceID;
-                    _barSubItem.Name = _c;
+                    _barSubItem.ResourceID = _captionResourceID = _barItemDescription.CaptionResourceID;
+                    _barSubItem.Name = _captionResourceID;
                     _return.Add(_barSubItem);
                 }
                 else {
@@ -777,8 +777,8 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
                     else if (_barItemDescription.Action.ImageIndex != -1)
                         _item.Glyph = _CustomCommandImages.Images[_barItemDescription.Action.ImageIndex];
                     Actions.Add(new Common.Actions.Action(_barItemDescription.Action, new ActionItemBarItem(_item)));
-                    _item.ResourceID = _c = _barItemDescription.CaptionResourceID;
-                    _item.Name = _c;
+                    _item.ResourceID = _captionResourceID = _barItemDescription.CaptionResourceID;
+                    _item.Name = _captionResourceID;
                     _return.Add(_item);
                 }
             }
@@ -787,8 +787,8 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
 
         void MenuItemsHide() {
             if (_menuItems != null) {
-                foreach (BarItem _barItemDescription in _menuItems) {
-                    _barItemDescription.Visibility = BarItemVisibility.Never;
+                foreach (BarItem _barItem in _menuItems) {
+                    _barItem.Visibility = BarItemVisibility.Never;
                 }
             }
         }
@@ -796,28 +796,28 @@ namespace FormsFramework.Windows.Forms.RENVAREL {
         void MenuItemsShow(ModuleBarInfo aBarInfo) {
             if (_menuItems == null) {
                 _menuItems = ConfigurationGrid.Menu == null ? new BarItem[0] : MenuItemsGet(ConfigurationGrid.Menu);
-                foreach (BarItem _barItemDescription in _menuItems) {
-                    aBarInfo.ItemInsert(_barItemDescription);
+                foreach (BarItem _barItem in _menuItems) {
+                    aBarInfo.ItemInsert(_barItem);
                 }
             }
-            foreach (BarItem _barItemDescription in _menuItems) {
-                _barItemDescription.Visibility = BarItemVisibility.Always;
+            foreach (BarItem _barItem in _menuItems) {
+                _barItem.Visibility = BarItemVisibility.Always;
             }
         }
 
         void ToolBarItemsHide() {
             if (_bars == null) return;
-            foreach (Bar _barItemDescription in _bars) {
-                _barItemDescription.Visible = false;
+            foreach (Bar _bar in _bars) {
+                _bar.Visible = false;
             }
         }
 
         void ToolBarItemsShow(ModuleBarInfo aBarInfo) {
             if (_bars == null)
                 _bars = ConfigurationGrid.ToolBar == null ? new DevExpress.XtraBars.Bar[0] : BarsGet(ConfigurationGrid.ToolBar);
-            foreach (Bar _barItemDescription in _bars) {
-                _barItemDescription.Visible = true;
-                _barItemDescription.OptionsBar.DrawDragBorder = aBarInfo.AllowDrag;
+            foreach (Bar _bar in _bars) {
+                _bar.Visible = true;
+                _bar.OptionsBar.DrawDragBorder = aBarInfo.AllowDrag;
             }
         }
     }

@@ -181,8 +181,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
               aEd.Properties.DataSource.GetType().GetProperty((string)dependent.Value).SetValue(aEd.Properties.DataSource, aValue, null); aEd.Properties.DataBind();
             }
             else
-            { string text = "DependEditorsUpdate: unknown type of editor = " + editor.GetType();
-              throw new ExceptionFramework(text); }
+            { throw new ExceptionFramework("DependEditorsUpdate: unknown type of editor = " + editor.GetType()); }
             break;
           }// End:if
         }// End:foreach
@@ -193,9 +192,9 @@ namespace FormsFramework.Windows.Forms.RENVAREL
     private NameValueCollectionEx DisplayDataGet() { return DisplayDataGet(true); }
     private NameValueCollectionEx DisplayDataGet(bool aCheckDisabledEditors)
     {
-      NameValueCollectionEx editorsReadOnly = new NameValueCollectionEx(_editors.Count);
-      foreach (BaseEdit editor in _editors) { if (!editor.Properties.ReadOnly && (editor.Enabled || aCheckDisabledEditors)) { editorsReadOnly.Add(editor.Name, editor.EditValue); } }
-      return editorsReadOnly;
+      NameValueCollectionEx displayData = new NameValueCollectionEx(_editors.Count);
+      foreach (BaseEdit editor in _editors) { if (!editor.Properties.ReadOnly && (editor.Enabled || aCheckDisabledEditors)) { displayData.Add(editor.Name, editor.EditValue); } }
+      return displayData;
     }// End:DisplayDataGet
     private void DisplayDataSet(NameValueCollectionEx aDisplayData)
     { foreach (BaseEdit editor in _editors) { if (!editor.Properties.ReadOnly && aDisplayData.Contains(editor.Name)) { editor.EditValue = aDisplayData[editor.Name]; } } }// End:DisplayDataSet
@@ -272,7 +271,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
     {
       _pnlFill = new FormsFramework.Windows.Forms.AdvancedPanel();
       _pnlContent = new FormsFramework.Windows.Forms.AdvancedPanel();
-      _pnlButtons = new FormsFramework.Windows.Forms.ActionPanel();
+      _pnlButtons = new ActionPanel();
       ((System.ComponentModel.ISupportInitialize)(_pnlFill)).BeginInit();
       _pnlFill.SuspendLayout();
       ((System.ComponentModel.ISupportInitialize)(_pnlContent)).BeginInit();
@@ -331,7 +330,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
       {
         int top = AdvancedStyles.SPACER_BORDER_HEIGHT;
 
-        int labelWidth = 0; int labelMaxWidthSum = 0; int itemWidth = 0;
+        int labelWidth = 0; int buttonsIndex = 0; int itemWidth = 0;
         int itemLabelWidthMax = 0;
         Rectangle border = new Rectangle(0, 0, 0, AdvancedStyles.SPACER_HEIGHT);
         ArrayList horizontalItems = new ArrayList(); ArrayList horizontalLabels = new ArrayList();
@@ -345,7 +344,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
           case ColumnKind.Description:
             { AdvancedLabel label = (AdvancedLabel)_controls[column.CaptionResourceID];
               label.Location = location;
-              if (aSetLabelCaptions) { string text = ResourceUtils.StringGet(column.CaptionResourceID, ResourceAssembly); label.Text = text; }
+              if (aSetLabelCaptions) { label.Text = ResourceUtils.StringGet(column.CaptionResourceID, ResourceAssembly); }
               top += label.Height;
               if (label.Width > itemLabelWidthMax) { itemLabelWidthMax = label.Width; }
               break; }
@@ -380,7 +379,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
           #endregion
           #region ColumnKind.Buttons
           case ColumnKind.Buttons:
-            { ActionPanel panel = (ActionPanel)_customButtons[labelMaxWidthSum++];
+            { ActionPanel panel = (ActionPanel)_customButtons[buttonsIndex++];
               panel.Border = border; panel.Location = location; panel.ButtonsUpdate();
               if (column.IsVertical)
               { if (panel.Width > itemLabelWidthMax) { itemLabelWidthMax = panel.Width; }// End:if
@@ -430,7 +429,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
     }// End:MandatoryTextsDispose
     #endregion
 
-    #region OnDataBound, OnDataItemCaptionPrepare, OnEditorFocus, ColumnEditorValueChanged, OnSizeChanged
+    #region OnDataBound, OnDataItemCaptionPrepare, OnEditorFocus, OnEditValueChanged, OnSizeChanged
     private void OnDataBound()
     { if (Events[_EventDataBound] != null)
       { // Gather editors state
@@ -479,7 +478,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
         EditorsEnable((string[])enabledNames.ToArray(typeof(string)), true);
       }// End:if
       #endregion
-    }// End:ColumnEditorValueChanged
+    }// End:OnEditValueChanged
     private void OnMandatoryTextMouseEnter(object aSender, EventArgs aEventArgs)
     {
       string captionName = null; string editorName = null; AdvancedLabel label = (AdvancedLabel)aSender;
@@ -528,29 +527,29 @@ namespace FormsFramework.Windows.Forms.RENVAREL
       _pnlContent.Controls.Clear(); _pnlContent.Controls.Add(_pnlButtons);
       BaseEdit firstEditor = null; BaseEdit selectedEditor = null; Type typeBo = DataSource.GetType();
       foreach (BOColumnDescription column in this.Configuration.Columns)
-      { BOColumnDescription localColumn = column;
-        switch (localColumn.Kind)
+      {
+        switch (column.Kind)
         {
         #region ColumnKind.Description
         case ColumnKind.Description:
-          { AdvancedLabel label = ColumnLabelGet(); _controls.Add(localColumn.CaptionResourceID, label);
+          { AdvancedLabel label = ColumnLabelGet(); _controls.Add(column.CaptionResourceID, label);
             _pnlContent.Controls.Add(label);
             break;
           }
         #endregion
         #region ColumnKind.Data
         case ColumnKind.Data:
-          { AdvancedLabel label = ColumnLabelGet(); _controls.Add(localColumn.CaptionResourceID, label);
+          { AdvancedLabel label = ColumnLabelGet(); _controls.Add(column.CaptionResourceID, label);
             _pnlContent.Controls.Add(label);
-            System.Reflection.PropertyInfo info = typeBo.GetProperty(localColumn.Name);
-            if (info == null) { throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(System.Reflection.MethodInfo.GetCurrentMethod()) + "Invalid column name: '" + localColumn.Name + "'", ExceptionKind.Develop); }
-            AdvancedLabel mText = ColumnMandatoryTextGet(info, localColumn); _mandatoryTexts.Add(localColumn.CaptionResourceID, mText);
+            System.Reflection.PropertyInfo info = typeBo.GetProperty(column.Name);
+            if (info == null) { throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(System.Reflection.MethodInfo.GetCurrentMethod()) + "Invalid column name: '" + column.Name + "'", ExceptionKind.Develop); }
+            AdvancedLabel mText = ColumnMandatoryTextGet(info, column); _mandatoryTexts.Add(column.CaptionResourceID, mText);
             if (mText != null) _pnlContent.Controls.Add(mText);
-            BaseEdit editor = ColumnEditorGet(info, localColumn);
-            _editorsDescription.Add(editor.Name, localColumn);
+            BaseEdit editor = ColumnEditorGet(info, column);
+            _editorsDescription.Add(editor.Name, column);
             _controls.Add(editor.Name, editor);
             if (firstEditor == null) firstEditor = editor;
-            if (localColumn.Selected) selectedEditor = editor;
+            if (column.Selected) selectedEditor = editor;
             _editors.Add(editor);
             _editorsTable.Add(editor.Name, editor);
             _editorsLabelsTable.Add(editor.Name, label);
@@ -563,12 +562,12 @@ namespace FormsFramework.Windows.Forms.RENVAREL
         case ColumnKind.Buttons:
           { ActionPanel panel = new ActionPanel(ResourceAssembly);
             panel.Align = System.Windows.Forms.HorizontalAlignment.Left;
-            _customButtons.Add(_customButtons.Count, panel); ButtonsAdd(localColumn.Buttons, panel); _pnlContent.Controls.Add(panel);
+            _customButtons.Add(_customButtons.Count, panel); ButtonsAdd(column.Buttons, panel); _pnlContent.Controls.Add(panel);
             break;
           }
         #endregion
         default:
-          { throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(System.Reflection.MethodInfo.GetCurrentMethod()) + "Column kind '" + localColumn.Kind + "' not supported", ExceptionKind.Develop); }
+          { throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(System.Reflection.MethodInfo.GetCurrentMethod()) + "Column kind '" + column.Kind + "' not supported", ExceptionKind.Develop); }
         }// End:switch
       }// End:foreach
       // Update Dependend editors
@@ -599,7 +598,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
         if (Events[_EventBeforeSave] != null)
         { EventArgsBOBefore args = new EventArgsBOBefore(DataSource);
           ((EventHandlerBOBefore)Events[_EventBeforeSave]).Invoke(args);
-          if (args.CancelRequire) { if (DataSource.HasErrors) { ErrorsShow(DataSource.ErrorMessagesGet()); }; return; }// End:if
+          if (args.CancelRequire) { if (DataSource.HasErrors) { ErrorsShow(DataSource.ErrorMessagesGet()); } return; }// End:if
         }
         DataSource.DirtyMark();
         try { DataSource.EndEdit(); }
@@ -631,7 +630,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
         {
           foreach (BaseEdit editor in _editors) { editor.Enter -= new EventHandler(OnEditorFocus); editor.EditValueChanged -= new EventHandler(this.OnEditValueChanged); }// End:foreach
           MandatoryTextsDispose();
-          ((System.IDisposable)_Actions).Dispose();
+          _Actions.Dispose();
         }// End:if
       }
       finally { base.Dispose(aDisposing); }// End:try

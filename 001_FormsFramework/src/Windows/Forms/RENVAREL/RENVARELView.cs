@@ -115,8 +115,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
           if (propertyInfo == null) {
             throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(MethodBase.GetCurrentMethod()) + "Invalid column name: '" + columnDescription.Name + "'", ExceptionKind.Monitor);
           }
-          GridColumn column = ColumnDataGet(propertyInfo, columnDescription, columnIndex++);
-          Columns.Add(column);
+          Columns.Add(ColumnDataGet(propertyInfo, columnDescription, columnIndex++));
         }
       }
 
@@ -158,7 +157,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
     /// <param name="aUpdateCurrentRow">Indicates whether the row's internal buffer has unposted values, and thus requires an update.</param>
     /// <returns>False to cancel navigation.</returns>
     protected override bool CheckCanLeaveRow(int aCurrentRowHandle, bool aUpdateCurrentRow) {
-      if ((!IsDataInitializing) && (aUpdateCurrentRow != false) && (aCurrentRowHandle != GridControl.NewItemRowHandle) && (aCurrentRowHandle != GridControl.InvalidRowHandle)) {
+      if ((!IsDataInitializing) && aUpdateCurrentRow && (aCurrentRowHandle != GridControl.NewItemRowHandle) && (aCurrentRowHandle != GridControl.InvalidRowHandle)) {
         IBusinessObject businessObject = CurrentBusinessObjectGet();
         if ((businessObject != null) && (businessObject.DeletedCheck())) {
           CancelUpdateCurrentRow();
@@ -179,8 +178,7 @@ namespace FormsFramework.Windows.Forms.RENVAREL
     protected override FilterCustomDialog CreateCustomFilterDialog(GridColumn aColumn) {
       foreach (BCColumnDescription columnDescription in Configuration.Columns) {
         if (columnDescription.Name == aColumn.Name) {
-          PropertyInfo propertyInfo = this.ItemType.GetProperty(aColumn.Name);
-          return new FilterCustomDialog(propertyInfo, aColumn);
+          return new FilterCustomDialog(this.ItemType.GetProperty(aColumn.Name), aColumn);
         }
       }
       throw new ExceptionFramework("CreateCustomFilterDialog failed: aColumn.Name=" + aColumn.Name + " is not found in Configuration.Columns", ExceptionKind.Monitor);

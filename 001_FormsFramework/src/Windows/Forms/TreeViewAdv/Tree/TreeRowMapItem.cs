@@ -20,13 +20,13 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
       {
         if (Parent == null)
           return -1;
-        int x = Parent.CalculatedRowCount + 1 + Row;
+        int tRowCount = Parent.CalculatedRowCount + 1 + Row;
         if (!Parent._IsLeafLevelParent)
         {
           for (int i = 0; i < Parent.Children.IndexOf(this); i++)
-            x += Parent.Children[i].Count;
+            tRowCount += Parent.Children[i].Count;
         }
-        return x;
+        return tRowCount;
       }
     }
 
@@ -91,11 +91,11 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
 
     public IEnumerable<TreeNodeAdv> ChildrenGet()
     {
-      foreach (var tChildren in Children)
+      foreach (var tChildItem in Children)
       {
-        yield return tChildren.Node;
+        yield return tChildItem.Node;
 
-        foreach (var tChild in tChildren.ChildrenGet())
+        foreach (var tChild in tChildItem.ChildrenGet())
           yield return tChild;
       }
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using DevExpress.Data;
-using FormsFramework.FrameworkBase.Utils;
+using FrameworkBase.Utils;
 
 namespace FormsFramework.Windows.Forms.RENVAREL.Configuration.Description
 {
